@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.Events: runtime listeners called in the order they were added.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+        public int ListenerCount => Count;
+        protected abstract int Count { get; }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+        protected override int Count => calls.Count;
+        public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveListener(UnityAction call) => calls.Remove(call);
+        public void RemoveAllListeners() => calls.Clear();
+        public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+        protected override int Count => calls.Count;
+        public void AddListener(UnityAction<T0> call) => calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
+        public void RemoveAllListeners() => calls.Clear();
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
+    }
+}
