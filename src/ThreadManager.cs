@@ -26,3 +26,10 @@ public class NotiData
         this.evParam = param;
     }
 }
+
+/// <summary>
+/// Registered at boot under ManagerName.Thread; nothing in the game calls it yet.
+/// </summary>
+public class ThreadManager : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+namespace RalraTo
+{
+    public class BeginHitEffect : RenderEffet
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace RalraTo.Manager
+{
+    public enum assetType
+    {
+        model,
+    }
+}

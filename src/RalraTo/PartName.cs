@@ -1,0 +1,10 @@
+namespace RalraTo
+{
+    public enum PartName
+    {
+        Move,
+        Skill,
+        Animate,
+        SkinRender,
+    }
+}

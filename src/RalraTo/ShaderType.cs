@@ -1,0 +1,10 @@
+namespace RalraTo
+{
+    public enum ShaderType
+    {
+        AlphaTest,
+        DiffuseAlphaTest,
+        SimpleRim,
+        MainPlayer,
+    }
+}

@@ -1,0 +1,8 @@
+namespace RalraTo
+{
+    public enum eRenderEffectType
+    {
+        None,
+        FadeOut,
+    }
+}

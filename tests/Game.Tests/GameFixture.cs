@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The program as the host starts it, booted once for all tests: a fresh data folder with saved
+/// settings, the boot GameObject with GameEntrance, and the first frames.
+/// </summary>
+public class GameFixture
+{
+    public static readonly string DataRoot = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    public GameFixture()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA", DataRoot);
+        Directory.CreateDirectory(DataRoot);
+        PlayerPrefs.SetInt("SETTING_AUTO_RENDER", 0);
+        PlayerPrefs.SetInt("SETTING_BLOOM", 1);
+        PlayerPrefs.SetInt("SettingInterfereOtherSkillEffect", 1);
+        Entrance = new GameObject("GameEntrance").AddComponent<RalraTo.GameEntrance>();
+        Frames(2);
+    }
+
+    public RalraTo.GameEntrance Entrance { get; }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Player.Frame();
+    }
+}
+
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<GameFixture>
+{
+}
