@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using LuaInterface;
 
 /// <summary>
-/// A skill built from a Lua table, kept in a cache by id.
+/// A skill built from a Lua table with the same field names, kept in a cache by its id.
 /// </summary>
 public class SkillInfo
 {
@@ -18,8 +18,23 @@ public class SkillInfo
 
     public SkillInfo(LuaTable table)
     {
+        _id = ToInt(table["_id"]);
+        _iSkillCommandIndex = ToInt(table["_iSkillCommandIndex"]);
+        _iSkillCommandSeperateIndex = ToInt(table["_iSkillCommandSeperateIndex"]);
+        _iNextSkillID = ToInt(table["_iNextSkillID"]);
+        _strSkillname = table["_strSkillname"] as string;
+        _strAnimationName = table["_strAnimationName"] as string;
+        m_dicSkillInfo[_id] = this;
     }
 
+    private static int ToInt(object value)
+    {
+        return value == null ? 0 : (int)System.Convert.ToDouble(value);
+    }
+
+    /// <summary>
+    /// The last skill built with this id, or null.
+    /// </summary>
     public static SkillInfo GetSkillInfoCache(int id)
     {
         SkillInfo info;

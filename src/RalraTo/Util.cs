@@ -44,8 +44,8 @@ namespace RalraTo
         }
 
         /// <summary>
-        /// Calls the Lua function module.func and returns its results, or null when Lua is not up
-        /// or the function does not exist.
+        /// Calls the Lua function module.func and returns its results; empty when Lua is not up,
+        /// the function does not exist or it returns nothing.
         /// </summary>
         public static object[] CallMethod(string module, string func, params object[] args)
         {
@@ -58,11 +58,8 @@ namespace RalraTo
         public static object[] CallMethodV2(string funcName, params object[] args)
         {
             LuaManager luaMgr = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
-            if (luaMgr == null)
-            {
-                return null;
-            }
-            return luaMgr.CallFunction(funcName, args);
+            object[] results = luaMgr == null ? null : luaMgr.CallFunction(funcName, args);
+            return results ?? new object[0];
         }
 
         public static void ClearLuaMemory()
