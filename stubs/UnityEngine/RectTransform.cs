@@ -52,10 +52,10 @@ namespace UnityEngine
             get { return pivotRaw; }
             set
             {
-                // Moving the pivot keeps the rectangle where it is.
-                Vector2 size = rect.size, d = Vector2.Scale(value - pivotRaw, size);
+                // As in Unity, the anchored position stays and the rectangle moves around it.
+                Vector2 a = anchoredPosition;
                 pivotRaw = value;
-                localPosition += new Vector3(d.x, d.y, 0);
+                anchoredPosition = a;
             }
         }
         public Vector2 anchoredPosition

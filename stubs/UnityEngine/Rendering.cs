@@ -241,7 +241,8 @@ namespace UnityEngine
         public RenderMode renderMode;
         public Camera worldCamera;
         public float planeDistance = 100f;
-        public static void ForceUpdateCanvases() { }
+        /// <summary>Lays out every layout group now, as Unity's canvas update does.</summary>
+        public static void ForceUpdateCanvases() { foreach (var g in FindObjectsOfType<UI.HorizontalOrVerticalLayoutGroup>()) g.SetLayout(); }
     }
 
     public class CanvasRenderer : Component

@@ -172,6 +172,7 @@ namespace UnityEngine.UI
 
         public void SetLayout()
         {
+            GetComponent<ContentSizeFitter>()?.Fit(PreferredSize());
             float pos = IsVertical ? padding.top : padding.left;
             foreach (Transform t in transform)
             {
@@ -184,6 +185,23 @@ namespace UnityEngine.UI
                     : new Vector2(pos + pivot.x * size.x, -(padding.top + (1 - pivot.y) * size.y));
                 pos += (IsVertical ? size.y : size.x) + spacing;
             }
+        }
+
+        /// <summary>The children's sizes and spacing along the axis, the largest child across it, with padding.</summary>
+        Vector2 PreferredSize()
+        {
+            float along = 0, across = 0;
+            int n = 0;
+            foreach (Transform t in transform)
+            {
+                if (!(t is RectTransform child) || !child.gameObject.activeSelf) continue;
+                Vector2 s = child.rect.size;
+                along += IsVertical ? s.y : s.x;
+                across = Mathf.Max(across, IsVertical ? s.x : s.y);
+                n++;
+            }
+            along += Mathf.Max(0, n - 1) * spacing;
+            return IsVertical ? new Vector2(across + padding.horizontal, along + padding.vertical) : new Vector2(along + padding.horizontal, across + padding.vertical);
         }
 
         protected virtual void LateUpdate() => SetLayout();
