@@ -81,7 +81,7 @@ namespace RalraTo
         }
 
         /// <summary>
-        /// Destroys the children of go whose names start with the prefix.
+        /// Hides the children of go whose names start with the prefix, for GetGameObject to reuse.
         /// </summary>
         public static void CleanChildObject(GameObject go, string prefix)
         {
@@ -89,18 +89,32 @@ namespace RalraTo
             {
                 if (child.name.StartsWith(prefix))
                 {
-                    Object.Destroy(child.gameObject);
+                    child.gameObject.SetActive(false);
                 }
             }
         }
 
         /// <summary>
-        /// A new copy of the prefab under parent, named with the prefix.
+        /// A hidden child of parent named with the prefix, shown again, or else a new copy of the
+        /// prefab under parent; either way named the prefix.
         /// </summary>
         public static GameObject GetGameObject(GameObject parent, GameObject prefab, string prefix)
         {
-            GameObject go = Object.Instantiate(prefab, parent.transform, false);
-            go.name = prefix + go.GetInstanceID();
+            GameObject go = null;
+            foreach (Transform child in parent.transform)
+            {
+                if (!child.gameObject.activeSelf && child.name.StartsWith(prefix))
+                {
+                    go = child.gameObject;
+                    go.SetActive(true);
+                    break;
+                }
+            }
+            if (go == null)
+            {
+                go = Object.Instantiate(prefab, parent.transform, false);
+            }
+            go.name = prefix;
             return go;
         }
 

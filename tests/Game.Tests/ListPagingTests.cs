@@ -1,5 +1,4 @@
 using System.Linq;
-using LuaInterface;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -9,98 +8,67 @@ using static UiTest;
 [Collection("Game")]
 public class ListPagingTests
 {
-    /// <summary>A vertical scroll view 300 by 500 (scroll, viewport, wrapper, list content) and a 100-high item prefab.</summary>
-    static LoopList List(out GameObject root, out GameObject item)
+    static ScrollRect Scroll(string name, float w, float h, RectTransform content)
     {
-        RectTransform scroll = Rect("LoopScroll", null, 300, 500);
-        root = scroll.gameObject;
-        RectTransform viewport = Rect("viewport", scroll, 300, 500);
-        RectTransform wrapper = Rect("wrapper", viewport, 300, 0, 1, 1);
-        RectTransform content = Rect("content", wrapper, 300, 0, 1, 1);
-        content.gameObject.AddComponent<VerticalLayoutGroup>();
-        content.gameObject.AddComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
-        ScrollRect sr = root.AddComponent<ScrollRect>();
-        sr.horizontal = false;
-        sr.content = wrapper;
+        RectTransform scroll = Rect(name, null, w, h), viewport = Rect("viewport", scroll, w, h);
+        content.SetParent(viewport, false);
+        content.anchoredPosition = Vector2.zero;
+        ScrollRect sr = scroll.gameObject.AddComponent<ScrollRect>();
+        sr.horizontal = w > h;
+        sr.vertical = w < h;
+        sr.content = content;
         sr.viewport = viewport;
-        var prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
-        prefabs.transform.SetParent(scroll);
-        item = Rect("item", prefabs.transform, 300, 100).gameObject;
-        Rect("represent_number", item.transform, 300, 100).gameObject.AddComponent<Text>();
-        Run("LoopFilled = {} function LoopFill(go, i, data) LoopFilled[i] = (data and data.shown or '') .. '>' .. i return { shown = i } end");
-        return content.gameObject.AddComponent<LoopList>();
+        return sr;
     }
-
-    static string Shown(LoopList list) =>
-        string.Join(",", list.transform.Cast<Transform>().Select(t => t.Find("represent_number").GetComponent<Text>().text));
 
     [Fact]
     public void ALoopListMakesOnlyTheViewsThatFitAndRefillsThemWhileScrolling()
     {
-        LoopList list = List(out GameObject root, out GameObject item);
-        try
+        // scroll 300 by 500, viewport, wrapper, list content; items 100 high
+        RectTransform wrapper = Rect("wrapper", null, 300, 0, 1, 1), content = Rect("content", wrapper, 300, 0, 1, 1);
+        ScrollRect sr = Scroll("LoopScroll", 300, 500, wrapper);
+        content.gameObject.AddComponent<VerticalLayoutGroup>();
+        content.gameObject.AddComponent<ContentSizeFitter>().verticalFit = ContentSizeFitter.FitMode.PreferredSize;
+        GameObject prefabs = Child<Transform>(sr.gameObject, "prefabs").gameObject, item = Rect("item", prefabs.transform, 300, 100).gameObject;
+        prefabs.SetActive(false);
+        Rect("represent_number", item.transform, 300, 100).gameObject.AddComponent<Text>();
+        LoopList list = content.gameObject.AddComponent<LoopList>();
+        string Shown() => string.Join(",", content.Cast<Transform>().Select(t => t.Find("represent_number").GetComponent<Text>().text));
+        using (Owned(sr.gameObject))
         {
-            list.Init(item, 100, Lua.GetFunction("LoopFill"));
-            Assert.Equal("0,1,2,3,4,5", Shown(list));
+            Run("LoopFilled = {}");
+            list.Init(item, 2, Fn("function(go, i, data) LoopFilled[i] = (data and data.shown or '') .. '>' .. i return { shown = i } end"));
+            Assert.Equal("0,1", Shown());
+            list.Reset(1);
+            Assert.Equal(2, content.childCount);
+            list.Init(item, 100, null);
+            Assert.Equal("0,1,2,3,4,5", Shown());
             GameFixture.Frames(1);
-            ScrollRect sr = root.GetComponent<ScrollRect>();
             var e = new PointerEventData(null) { delta = new Vector2(0, 10) };
             sr.OnBeginDrag(e);
-            for (int i = 0; i <= 50; i++)
-            {
-                sr.OnDrag(e);
-                GameFixture.Frames(1);
-                e.delta = new Vector2(0, 100);
-            }
-            Assert.Equal("49,50,51,52,53,54", Shown(list));
+            for (int i = 0; i <= 50; i++, e.delta = new Vector2(0, 100), GameFixture.Frames(1)) sr.OnDrag(e);
+            Assert.Equal("49,50,51,52,53,54", Shown());
             Assert.Equal("48>54", Run("return LoopFilled[54]")[0]);
-        }
-        finally
-        {
-            Object.DestroyImmediate(root);
-        }
-    }
-
-    [Fact]
-    public void ALoopListResetGrowsItsViewsUpToAPageAndNeverShrinksThem()
-    {
-        LoopList list = List(out GameObject root, out GameObject item);
-        try
-        {
-            list.Init(item, 2, Lua.GetFunction("LoopFill"));
-            Assert.Equal("0,1", Shown(list));
-            list.Reset(1);
-            Assert.Equal(2, list.transform.childCount);
-            list.Init(item, 10, null);
-            Assert.Equal("0,1,2,3,4,5", Shown(list));
-        }
-        finally
-        {
-            Object.DestroyImmediate(root);
         }
     }
 
     /// <summary>A horizontal scroll view 500 wide with three 500-wide pages, 10 apart.</summary>
     static ScrollRect Pages(string name, out RectTransform content)
     {
-        RectTransform scroll = Rect(name, null, 500, 300);
-        RectTransform viewport = Rect("viewport", scroll, 500, 300);
-        content = Rect("content", viewport, 1520, 300);
+        content = Rect("content", null, 1520, 300);
+        ScrollRect sr = Scroll(name, 500, 300, content);
         content.anchorMin = content.anchorMax = content.pivot = new Vector2(0, 0.5f);
         content.anchoredPosition = Vector2.zero;
         content.gameObject.AddComponent<HorizontalLayoutGroup>().spacing = 10;
         for (int i = 0; i < 3; i++) Rect("page" + i, content, 500, 300);
         LayoutRebuilder.ForceRebuildLayoutImmediate(content);
-        ScrollRect sr = scroll.gameObject.AddComponent<ScrollRect>();
-        sr.vertical = false;
-        sr.content = content;
-        sr.viewport = viewport;
-        Run("Paged = {} function OnPage(i, go) Paged[#Paged + 1] = tostring(i) .. (go and (' ' .. PageNames[go]) or '') end");
-        ((LuaFunction)Run("return function(a, b, c) PageNames = { [a] = 'page0', [b] = 'page1', [c] = 'page2' } end")[0])
+        Got();
+        Fn("function(a, b, c) PageNames = { [a] = 'page0', [b] = 'page1', [c] = 'page2' } end")
             .Call(content.GetChild(0).gameObject, content.GetChild(1).gameObject, content.GetChild(2).gameObject);
         return sr;
     }
+
+    static LuaInterface.LuaFunction OnPage => Fn("function(i, go) UiRec(i, go and PageNames[go]) end");
 
     static void Drag(GameObject go, float dx)
     {
@@ -111,16 +79,15 @@ public class ListPagingTests
         GameFixture.Frames(20);
     }
 
-    static string Paged() => string.Join("|", ((LuaTable)Run("return Paged")[0]).ToArray());
-
     [Fact]
-    public void PagingSnapsToTheNextPageAfterALongDragOnlyAndJumpsOnReset()
+    public void PagingSnapsToTheNextPageAfterALongDragOnlyAndJumpsOnCalls()
     {
-        ScrollRect sr = Pages("Pager", out RectTransform content);
-        try
+        ScrollRect sr = Pages("Pager", out RectTransform content), sr2 = Pages("PagerV2", out RectTransform content2);
+        using (Owned(sr.gameObject))
+        using (Owned(sr2.gameObject))
         {
             UICenterOnChild pager = sr.gameObject.AddComponent<UICenterOnChild>();
-            pager.SetFuncCallback(Lua.GetFunction("OnPage"));
+            pager.SetFuncCallback(OnPage);
             Drag(sr.gameObject, -300);
             Assert.Equal(-510, content.anchoredPosition.x, 3);
             Drag(sr.gameObject, -40);
@@ -128,37 +95,20 @@ public class ListPagingTests
             pager.Reset(7);
             Assert.Equal(-1020, content.anchoredPosition.x, 3);
             Assert.Equal(new[] { false, true, true }, content.Cast<Transform>().Select(t => t.gameObject.activeSelf));
-            Assert.Equal("1|1|2", Paged());
-        }
-        finally
-        {
-            Object.DestroyImmediate(sr.gameObject);
-        }
-    }
 
-    [Fact]
-    public void PagingV2CentresTheChosenChildByDragOrPageCalls()
-    {
-        ScrollRect sr = Pages("PagerV2", out RectTransform content);
-        try
-        {
-            UICenterOnChildV2 pager = sr.gameObject.AddComponent<UICenterOnChildV2>();
-            pager.SetFuncCallback(Lua.GetFunction("OnPage"));
-            pager.ShowPageInstant(2);
-            Assert.Equal(-1020, content.anchoredPosition.x, 3);
-            pager.MoveToPrePage();
+            UICenterOnChildV2 pager2 = sr2.gameObject.AddComponent<UICenterOnChildV2>();
+            pager2.SetFuncCallback(OnPage);
+            pager2.ShowPageInstant(2);
+            Assert.Equal(-1020, content2.anchoredPosition.x, 3);
+            pager2.MoveToPrePage();
             GameFixture.Frames(20);
-            Assert.Equal(-510, content.anchoredPosition.x, 3);
-            Drag(sr.gameObject, 40);
-            Assert.Equal(-510, content.anchoredPosition.x, 3);
-            Drag(sr.gameObject, 300);
-            Assert.Equal(0, content.anchoredPosition.x, 3);
-            pager.MoveToPrePage();
-            Assert.Equal("2|1|1|0|0", Paged());
-        }
-        finally
-        {
-            Object.DestroyImmediate(sr.gameObject);
+            Assert.Equal(-510, content2.anchoredPosition.x, 3);
+            Drag(sr2.gameObject, 40);
+            Assert.Equal(-510, content2.anchoredPosition.x, 3);
+            Drag(sr2.gameObject, 300);
+            Assert.Equal(0, content2.anchoredPosition.x, 3);
+            pager2.MoveToPrePage();
+            Assert.Equal("1|1|2|2|1|1|0|0", Got());
         }
     }
 
@@ -166,19 +116,11 @@ public class ListPagingTests
     public void PageCallbacksReportChildrenEnteringAndLeavingTheViewport()
     {
         ScrollRect sr = Pages("PageViews", out RectTransform content);
-        try
+        using (Owned(sr.gameObject))
         {
-            sr.gameObject.AddComponent<UIPageEnterExitCallback>().Init(Lua.GetFunction("OnPage"));
-            GameFixture.Frames(1);
-            content.anchoredPosition = new Vector2(-300, 0);
-            GameFixture.Frames(1);
-            content.anchoredPosition = new Vector2(-600, 0);
-            GameFixture.Frames(1);
-            Assert.Equal("true page0|true page1|false page0|true page2", Paged());
-        }
-        finally
-        {
-            Object.DestroyImmediate(sr.gameObject);
+            sr.gameObject.AddComponent<UIPageEnterExitCallback>().Init(OnPage);
+            for (int x = 0; x >= -600; x -= 300, GameFixture.Frames(1)) content.anchoredPosition = new Vector2(x, 0);
+            Assert.Equal("true page0|true page1|false page0|true page2", Got());
         }
     }
 }

@@ -8,48 +8,6 @@ using static UiTest;
 [Collection("Game")]
 public class LuaUiEventTests
 {
-    const string Record = "UiEv = { got = {} } function UiEv.add(...) local s = '' for _, v in ipairs({...}) do s = s .. tostring(v) .. ' ' end UiEv.got[#UiEv.got + 1] = s end\n";
-
-    static string Got() => string.Join("|", System.Array.ConvertAll(((LuaInterface.LuaTable)Run("return UiEv.got")[0]).ToArray(), o => ((string)o).Trim()));
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    [Fact]
-    public void ClicksFromLuaCallEachAddedFunctionUntilCleared()
-    {
-        var panel = new GameObject("UiEventPanel");
-        try
-        {
-            LuaBehaviour b = panel.AddComponent<LuaBehaviour>();
-            Button btn = Child(panel, "btn").AddComponent<Button>(), sub = Child(panel, "sub").AddComponent<Button>();
-            Run(Record + @"function UiEv.Bind(b, btn, sub)
-                local f = function(go) UiEv.add(go == btn and 'btn') end
-                b:AddClick(btn, f) b:AddClick(btn, f)
-                b:AddSubClick(sub, function(go) UiEv.add(go == sub and 'sub') end)
-                RalraTo.LuaBehaviour.clickTriggerCallBack = function(go) UiEv.add('hook') end
-            end");
-            Lua.GetFunction("UiEv.Bind").Call(b, btn.gameObject, sub.gameObject);
-            btn.OnPointerClick(new PointerEventData(null));
-            sub.onClick.Invoke();
-            Assert.Equal("btn|hook|btn|hook|sub|hook", Got());
-
-            Lua.GetFunction("UiEv.Bind").Call(b, btn.gameObject, sub.gameObject);
-            ((LuaInterface.LuaFunction)Run("UiEv.got = {} return function(b, sub) b:ClearClick() b:ClearSubClick(sub) end")[0]).Call(b, sub.gameObject);
-            btn.onClick.Invoke();
-            sub.onClick.Invoke();
-            Assert.Equal("", Got());
-        }
-        finally
-        {
-            LuaBehaviour.clickTriggerCallBack = null;
-            Object.DestroyImmediate(panel);
-        }
-    }
     static ScrollRect Scroll(GameObject parent)
     {
         RectTransform view = Rect("scroll", parent.transform, 200, 200);
@@ -59,51 +17,57 @@ public class LuaUiEventTests
         return sr;
     }
 
-    static void Drag(GameObject go, float dy)
-    {
-        var e = new PointerEventData(null) { delta = new Vector2(0, dy) };
-        Send<IBeginDragHandler>(go, h => h.OnBeginDrag(e));
-        Send<IDragHandler>(go, h => h.OnDrag(e));
-        Send<IDragHandler>(go, h => h.OnDrag(e));
-        Send<IEndDragHandler>(go, h => h.OnEndDrag(e));
-    }
+    static PointerEventData Delta(float x, float y) => new PointerEventData(null) { delta = new Vector2(x, y) };
 
     [Fact]
-    public void TogglesDragsPressesScrollsAndInputReachLuaWithTheGlobalHooks()
+    public void ControlEventsCallTheLuaFunctionsAndTheGlobalHooksUntilCleared()
     {
-        var panel = new GameObject("UiEventPanel2");
-        try
+        var panel = new GameObject("UiEventPanel");
+        using (Owned(panel))
         {
             LuaBehaviour b = panel.AddComponent<LuaBehaviour>();
-            Toggle toggle = Child(panel, "toggle").AddComponent<Toggle>();
-            GameObject drag = Child(panel, "drag"), press = Child(panel, "press");
+            Button btn = Child<Button>(panel, "btn"), sub = Child<Button>(panel, "sub");
+            Toggle toggle = Child<Toggle>(panel, "toggle");
+            GameObject drag = Child<Transform>(panel, "drag").gameObject, press = Child<Transform>(panel, "press").gameObject;
             ScrollRect scroll = Scroll(panel), scroll2 = Scroll(panel);
-            InputField input = Child(panel, "input").AddComponent<InputField>();
-            Run(Record + @"function UiEv.Bind(b, toggle, drag, press, scroll, scroll2, input)
-                b:AddValueChangeCallBack(toggle, function(go, on) UiEv.add(go == toggle and 'toggle', on) end)
-                b:AddDragListener(drag, function(go, d) UiEv.add(go == drag and 'drag', d.x, d.y) end)
-                b:AddButtonPressed(press, function(down, go) UiEv.add(go == press and 'press', down) end)
-                b:SetScrollValueChangeEvent(scroll, function(p) UiEv.add('scroll', p.y) end)
-                b:SetScrollValueChangeEvent(scroll2, function(p) UiEv.add('scroll2', p.y) end)
-                b:SetInputTextChangeEvent(input, function(t) UiEv.add('input', t) end)
-                RalraTo.LuaBehaviour.toggleValueChangeCallBack = function(go, on) UiEv.add('toggle hook', on) end
-                RalraTo.LuaBehaviour.dragTriggerCallBack = function(go, d) UiEv.add('drag hook', d.y) end
-            end");
-            Lua.GetFunction("UiEv.Bind").Call(b, toggle.gameObject, drag, press, scroll.gameObject, scroll2.gameObject, input.gameObject);
-            toggle.OnPointerClick(new PointerEventData(null));
-            Send<IDragHandler>(drag, h => h.OnDrag(new PointerEventData(null) { delta = new Vector2(3, 4) }));
-            Send<IPointerDownHandler>(press, h => h.OnPointerDown(new PointerEventData(null)));
-            Send<IPointerUpHandler>(press, h => h.OnPointerUp(new PointerEventData(null)));
-            scroll.verticalNormalizedPosition = 0;
-            input.text = "hello";
-            // One scroll function a behaviour: the first ScrollRect now calls the second function.
-            Assert.Equal("toggle true|toggle hook true|drag 3 4|drag hook 4|press true|press false|scroll2 0|input hello", Got());
-        }
-        finally
-        {
-            LuaBehaviour.toggleValueChangeCallBack = null;
-            LuaBehaviour.dragTriggerCallBack = null;
-            Object.DestroyImmediate(panel);
+            InputField input = Child<InputField>(panel, "input");
+            Got();
+            try
+            {
+                Fn(@"function(b, btn, sub, toggle, drag, press, scroll, scroll2, input)
+                    local f = function(go) UiRec(go == btn and 'btn') end
+                    b:AddClick(btn, f) b:AddClick(btn, f)
+                    b:AddSubClick(sub, function(go) UiRec(go == sub and 'sub') end)
+                    b:AddValueChangeCallBack(toggle, function(go, on) UiRec(go == toggle and 'toggle', on) end)
+                    b:AddDragListener(drag, function(go, d) UiRec(go == drag and 'drag', d.x, d.y) end)
+                    b:AddButtonPressed(press, function(down, go) UiRec(go == press and 'press', down) end)
+                    b:SetScrollValueChangeEvent(scroll, function(p) UiRec('scroll', p.y) end)
+                    b:SetScrollValueChangeEvent(scroll2, function(p) UiRec('scroll2', p.y) end)
+                    b:SetInputTextChangeEvent(input, function(t) UiRec('input', t) end)
+                    RalraTo.LuaBehaviour.clickTriggerCallBack = function(go) UiRec('hook') end
+                    RalraTo.LuaBehaviour.toggleValueChangeCallBack = function(go, on) UiRec('toggle hook', on) end
+                    RalraTo.LuaBehaviour.dragTriggerCallBack = function(go, d) UiRec('drag hook', d.y) end
+                end").Call(b, btn.gameObject, sub.gameObject, toggle.gameObject, drag, press, scroll.gameObject, scroll2.gameObject, input.gameObject);
+                btn.OnPointerClick(null);
+                sub.onClick.Invoke();
+                toggle.OnPointerClick(null);
+                Send<IDragHandler>(drag, h => h.OnDrag(Delta(3, 4)));
+                Send<IPointerDownHandler>(press, h => h.OnPointerDown(null));
+                Send<IPointerUpHandler>(press, h => h.OnPointerUp(null));
+                scroll.verticalNormalizedPosition = 0;
+                input.text = "hello";
+                // One scroll function a behaviour: the first ScrollRect now calls the second function.
+                Assert.Equal("btn|hook|btn|hook|sub|hook|toggle true|toggle hook true|drag 3 4|drag hook 4|press true|press false|scroll2 0|input hello", Got());
+
+                Fn("function(b, sub) b:ClearClick() b:ClearSubClick(sub) end").Call(b, sub.gameObject);
+                btn.onClick.Invoke();
+                sub.onClick.Invoke();
+                Assert.Equal("", Got());
+            }
+            finally
+            {
+                LuaBehaviour.clickTriggerCallBack = LuaBehaviour.toggleValueChangeCallBack = LuaBehaviour.dragTriggerCallBack = null;
+            }
         }
     }
 
@@ -111,24 +75,23 @@ public class LuaUiEventTests
     public void AModelDragTurnsItsTargetAndAScrollListenerTellsDragsFromOtherMoves()
     {
         var panel = new GameObject("UiEventPanel3");
-        try
+        using (Owned(panel))
         {
-            UIModelDrag area = Child(panel, "area").AddComponent<UIModelDrag>();
-            area.mTransTarget = Child(panel, "model").transform;
+            UIModelDrag area = Child<UIModelDrag>(panel, "area");
+            area.mTransTarget = Child<Transform>(panel, "model");
             GameFixture.Frames(1);
-            Send<IDragHandler>(area.gameObject, h => h.OnDrag(new PointerEventData(null) { delta = new Vector2(-12, 0) }));
+            Send<IDragHandler>(area.gameObject, h => h.OnDrag(Delta(-12, 0)));
             Assert.Equal(12 * 25 * Time.deltaTime, area.mTransTarget.localEulerAngles.y, 3);
 
             ScrollRect scroll = Scroll(panel);
-            Run(Record + "function UiEv.Scrolled(dragging, p) UiEv.add(dragging, p.y) end");
-            scroll.gameObject.AddComponent<ScrollViewListener>().Init(Lua.GetFunction("UiEv.Scrolled"));
-            Drag(scroll.gameObject, 50);
+            Got();
+            scroll.gameObject.AddComponent<ScrollViewListener>().Init(Fn("function(dragging, p) UiRec(dragging, p.y) end"));
+            Send<IBeginDragHandler>(scroll.gameObject, h => h.OnBeginDrag(null));
+            Send<IDragHandler>(scroll.gameObject, h => h.OnDrag(Delta(0, 50)));
+            Send<IDragHandler>(scroll.gameObject, h => h.OnDrag(Delta(0, 50)));
+            Send<IEndDragHandler>(scroll.gameObject, h => h.OnEndDrag(null));
             scroll.verticalNormalizedPosition = 1;
             Assert.Equal("false 0.875|true 0.75|false 1", Got());
-        }
-        finally
-        {
-            Object.DestroyImmediate(panel);
         }
     }
 }

@@ -9,6 +9,7 @@ namespace UnityEngine.UI
     public enum HorizontalWrapMode { Wrap, Overflow }
     public enum VerticalWrapMode { Truncate, Overflow }
 
+    [RequireComponent(typeof(RectTransform), typeof(CanvasRenderer))]
     public class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
@@ -102,8 +103,27 @@ namespace UnityEngine.UI
             get
             {
                 if (layoutGenerator == null) layoutGenerator = new TextGenerator();
-                layoutGenerator.Populate(m_Text, fontSize, horizontalOverflow == HorizontalWrapMode.Wrap ? rectTransform.rect.width : 0, lineSpacing);
+                layoutGenerator.Populate(m_Text, fontSize, horizontalOverflow == HorizontalWrapMode.Wrap ? rectTransform.rect.width : 0, lineSpacing, rectTransform.pivot);
                 return layoutGenerator;
+            }
+        }
+
+        /// <summary>One quad a glyph, corners top left, top right, bottom right, bottom left, as Unity's text mesh.</summary>
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            vh.Clear();
+            Color32 c = color;
+            foreach (UICharInfo ch in cachedTextGeneratorForLayout.characters)
+            {
+                if (ch.charWidth <= 0) continue;
+                Vector2 p = ch.cursorPos;
+                int n = vh.currentVertCount;
+                vh.AddVert(new Vector3(p.x, p.y), c, new Vector2(0, 1));
+                vh.AddVert(new Vector3(p.x + ch.charWidth, p.y), c, new Vector2(1, 1));
+                vh.AddVert(new Vector3(p.x + ch.charWidth, p.y - fontSize), c, new Vector2(1, 0));
+                vh.AddVert(new Vector3(p.x, p.y - fontSize), c, new Vector2(0, 0));
+                vh.AddTriangle(n, n + 1, n + 2);
+                vh.AddTriangle(n + 2, n + 3, n);
             }
         }
         public TextGenerator cachedTextGenerator => cachedTextGeneratorForLayout;
@@ -171,7 +191,8 @@ namespace UnityEngine
 
     public struct UICharInfo
     {
-        /// <summary>Top left of the glyph, in pixels from the text's top left.</summary>
+        /// <summary>Top left of the glyph, in the text's local space: the text's box, as wide and
+        /// high as the text, sits around the pivot with the first glyph at its top left.</summary>
         public Vector2 cursorPos;
         public float charWidth;
     }
@@ -186,7 +207,7 @@ namespace UnityEngine
         public float height { get; private set; }
         public int characterCount => characters.Count;
 
-        internal void Populate(string text, int fontSize, float wrapWidth, float lineSpacing)
+        internal void Populate(string text, int fontSize, float wrapWidth, float lineSpacing, Vector2 pivot)
         {
             characters.Clear();
             float x = 0, lineHeight = fontSize * lineSpacing;
@@ -203,6 +224,8 @@ namespace UnityEngine
             characters.Add(new UICharInfo { cursorPos = new Vector2(x, -line * lineHeight), charWidth = 0 });
             lineCount = line + 1;
             height = lineCount * lineHeight;
+            Vector2 origin = new Vector2(-pivot.x * width, (1 - pivot.y) * height);
+            for (int i = 0; i < characters.Count; i++) characters[i] = new UICharInfo { cursorPos = characters[i].cursorPos + origin, charWidth = characters[i].charWidth };
         }
     }
 }
