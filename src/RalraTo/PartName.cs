@@ -6,5 +6,7 @@ namespace RalraTo
         Skill,
         Animate,
         SkinRender,
+        Ghost,
+        Trigger,
     }
 }
