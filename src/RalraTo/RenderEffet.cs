@@ -3,7 +3,9 @@ using UnityEngine;
 namespace RalraTo
 {
     /// <summary>
-    /// A timed change of an entity's materials. The plain effect does nothing and is done at once.
+    /// A timed change of an entity's materials. It runs from Start until its time is over, and is
+    /// done only once End has run (an effect ends itself, or the next effect ends it). The plain
+    /// effect changes nothing and never ends.
     /// </summary>
     public class RenderEffet
     {
@@ -12,9 +14,14 @@ namespace RalraTo
         protected int _iMeshMatCount;
         protected int _iSkinMatCount;
         protected bool _bRunning;
+        protected bool _bDone;
 
         public virtual void Init(Material[] meshMats, Material[] skinMats, ShaderType shaderType)
         {
+            _meshMats = meshMats;
+            _iMeshMatCount = meshMats == null ? 0 : meshMats.Length;
+            _skinMats = skinMats;
+            _iSkinMatCount = skinMats == null ? 0 : skinMats.Length;
         }
 
         public virtual void Start()
@@ -28,21 +35,45 @@ namespace RalraTo
         public virtual void End()
         {
             _bRunning = false;
+            _bDone = true;
         }
 
         public virtual eRenderEffectStatus GetStatus()
         {
-            return eRenderEffectStatus.Done;
+            return _bRunning ? eRenderEffectStatus.Running : eRenderEffectStatus.Done;
         }
 
         public bool IsDone()
         {
-            return GetStatus() == eRenderEffectStatus.Done;
+            return _bDone;
         }
 
         public virtual eRenderEffectType Type()
         {
             return eRenderEffectType.None;
+        }
+
+        /// <summary>
+        /// The non-null materials, mesh ones first.
+        /// </summary>
+        protected System.Collections.Generic.List<Material> Materials()
+        {
+            var list = new System.Collections.Generic.List<Material>();
+            for (int i = 0; i < _iMeshMatCount; i++)
+            {
+                if (_meshMats[i] != null)
+                {
+                    list.Add(_meshMats[i]);
+                }
+            }
+            for (int i = 0; i < _iSkinMatCount; i++)
+            {
+                if (_skinMats[i] != null)
+                {
+                    list.Add(_skinMats[i]);
+                }
+            }
+            return list;
         }
     }
 }

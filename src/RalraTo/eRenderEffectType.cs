@@ -4,5 +4,7 @@ namespace RalraTo
     {
         None,
         FadeOut,
+        FadeIn,
+        BeginHit,
     }
 }

@@ -38,6 +38,7 @@ namespace RalraTo.Manager
 
         public uint AddObject(SceneObjectInfo info)
         {
+            _dicGameObject.Add(++_iObjectId, info);
             return _iObjectId;
         }
 
