@@ -10,14 +10,13 @@ namespace RalraTo
     public class BeginHitEffect : RenderEffet
     {
         public static readonly Color HitColor = Color.red;
-        private const float _endTime = 0.2f;
-        private float _curTime;
         private List<Material> _mats;
         private List<Color> _colors = new List<Color>();
 
         public override void Init(Material[] meshMats, Material[] skinMats, ShaderType shaderType)
         {
             base.Init(meshMats, skinMats, shaderType);
+            _fDuration = 0.2f;
             _mats = Materials();
             foreach (Material mat in _mats)
             {
@@ -27,36 +26,20 @@ namespace RalraTo
 
         public override void Start()
         {
-            _curTime = 0.0f;
-            _bRunning = true;
-            SetColors(0.0f);
-        }
-
-        public override void OnUpdate()
-        {
-            if (!_bRunning)
-            {
-                return;
-            }
-            _curTime += Time.deltaTime;
-            if (_curTime >= _endTime)
-            {
-                End();
-                return;
-            }
-            SetColors(_curTime / _endTime);
+            base.Start();
+            Apply(0.0f);
         }
 
         public override void End()
         {
             if (_mats != null)
             {
-                SetColors(1.0f);
+                Apply(1.0f);
             }
             base.End();
         }
 
-        void SetColors(float t)
+        protected override void Apply(float t)
         {
             for (int i = 0; i < _mats.Count; i++)
             {

@@ -9,15 +9,13 @@ namespace RalraTo
     /// </summary>
     public class FadeInEffect : RenderEffet
     {
-        private float _curTime;
-        private float _endTime = 2.0f;
         private ShaderType _shaderType;
 
         public override void Init(Material[] meshMats, Material[] skinMats, ShaderType shaderType)
         {
             base.Init(meshMats, skinMats, shaderType);
             _shaderType = shaderType;
-            _curTime = 0.0f;
+            _fDuration = 2.0f;
             foreach (Material mat in Materials())
             {
                 mat.shader = ShaderTool.TransparenEx;
@@ -25,26 +23,11 @@ namespace RalraTo
             }
         }
 
-        public override void Start()
+        protected override void Apply(float t)
         {
-            _bRunning = true;
-        }
-
-        public override void OnUpdate()
-        {
-            if (!_bRunning)
-            {
-                return;
-            }
-            _curTime += Time.deltaTime;
-            if (_curTime >= _endTime)
-            {
-                End();
-                return;
-            }
             foreach (Material mat in Materials())
             {
-                mat.SetFloat("_AlphaValue", _curTime / _endTime);
+                mat.SetFloat("_AlphaValue", t);
             }
         }
 

@@ -5,7 +5,7 @@ namespace RalraTo
     /// <summary>
     /// A timed change of an entity's materials. It runs from Start until its time is over, and is
     /// done only once End has run (an effect ends itself, or the next effect ends it). The plain
-    /// effect changes nothing and never ends.
+    /// effect is never started, so it changes nothing and never ends.
     /// </summary>
     public class RenderEffet
     {
@@ -15,6 +15,8 @@ namespace RalraTo
         protected int _iSkinMatCount;
         protected bool _bRunning;
         protected bool _bDone;
+        protected float _fTime;
+        protected float _fDuration;
 
         public virtual void Init(Material[] meshMats, Material[] skinMats, ShaderType shaderType)
         {
@@ -26,9 +28,29 @@ namespace RalraTo
 
         public virtual void Start()
         {
+            _bRunning = true;
         }
 
+        /// <summary>
+        /// While running, the time goes on and Apply gets the share of the duration gone; the
+        /// effect ends itself once the duration is over.
+        /// </summary>
         public virtual void OnUpdate()
+        {
+            if (!_bRunning)
+            {
+                return;
+            }
+            _fTime += Time.deltaTime;
+            if (_fTime >= _fDuration)
+            {
+                End();
+                return;
+            }
+            Apply(_fTime / _fDuration);
+        }
+
+        protected virtual void Apply(float t)
         {
         }
 

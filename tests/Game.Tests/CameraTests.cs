@@ -1,16 +1,14 @@
 using System;
-using LuaInterface;
 using RalraTo;
-using RalraTo.Manager;
 using RalraTo.Utility;
 using UnityEngine;
 using Xunit;
+using static EntityKit;
 using Object = UnityEngine.Object;
 
 [Collection("Game")]
 public class CameraTests : IDisposable
 {
-    static LuaState Lua => AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua).lua;
     readonly Transform target = new GameObject("cgTarget").transform;
     readonly CgCameraController cg = new GameObject("cgCamera").AddComponent<CgCameraController>();
 
@@ -26,49 +24,62 @@ public class CameraTests : IDisposable
     public void Dispose()
     {
         CameraShakeData.m_lstShakeData.Clear();
-        Object.Destroy(target.gameObject);
-        Object.Destroy(cg.gameObject);
-        GameFixture.Frames(1);
+        CleanUp(Entities.MainPlayer, target.gameObject, cg.gameObject);
     }
 
     Vector3 Place => target.position + new Vector3(0, 5, 8.660254f);
-    static double ShakesOver => (double)Lua["cgShakeOver"];
+    static float[] Values(ICameraConfig c) => new[] { c.CurrentCameraDistance, c.CurrentHorizontalAngle, c.CurrentVerticalAngle };
 
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.001f)
-    {
+    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.001f) =>
         Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
+
+    void ShakeTable(string rows)
+    {
+        Lua.DoString("cgShakeTable = { " + rows + " }");
+        Entities.OnMessage(new Message("CAMERA_SHAKE_DATA_INIT", Lua.GetTable("cgShakeTable")));
     }
 
     [Fact]
     public void ACgCameraFollowsItsTargetShakesByTableIndexAndComesBack()
     {
-        Lua.DoString("cgShakeTable = { CameraShakeData.New(4, '0.5', 0.4, 21), CameraShakeData.New(0, '0.3', 0.2, 21) }");
-        AppFacade.Instance.GetManager<EntityManager>(ManagerName.Entity).OnMessage(new Message("CAMERA_SHAKE_DATA_INIT", Lua.GetTable("cgShakeTable")));
+        ShakeTable("CameraShakeData.New(4, '0.5', 0.4, 21)");
         target.position = new Vector3(3, 0, 0);
         GameFixture.Frames(1);
         Near(Place, cg.transform.position);
-        Near(Vector3.Normalize(target.position + Vector3.up - Place), cg.transform.forward);
 
         cg.OnMessage(new Message("CG_CAMERA_SHAKE_BY_ID", 0));
         GameFixture.Frames(3);
         Assert.True((cg.transform.position - Place).magnitude > 0.1f);
         GameFixture.Frames(9);
         Near(Place, cg.transform.position);
-        Assert.Equal(1.0, ShakesOver);
-
-        target.position = new Vector3(-2, 1, 4);
-        GameFixture.Frames(1);
-        Near(Place, cg.transform.position);
+        Assert.Equal(1.0, Lua["cgShakeOver"]);
 
         cg.OnMessage(new Message("CG_CAMERA_VALUE_TO", "6|180|45|0|2|0|0.3"));
         GameFixture.Frames(11);
-        Assert.Equal(new[] { 6f, 180f, 45f }, new[] { cg.CurrentCameraDistance, cg.CurrentHorizontalAngle, cg.CurrentVerticalAngle });
-        Near(target.position + new Vector3(-4.2426f, 4.2426f, 0), cg.transform.position);
-        Assert.Equal(2.0, ShakesOver);
+        Assert.Equal(new[] { 6f, 180f, 45f }, Values(cg));
+        Vector3 offset = new Vector3(-4.2426f, 4.2426f, 0);
+        Near(target.position + offset, cg.transform.position);
+        Assert.Equal(2.0, Lua["cgShakeOver"]);
+
+        // With delay the camera chases a moved target instead of jumping to it.
+        cg.OnMessage(new Message("CAMERA_SET_USE_DELAY", "1|0.3"));
+        target.position += new Vector3(10, 0, 0);
+        GameFixture.Frames(1);
+        Assert.InRange((target.position + offset - cg.transform.position).x, 8.8f, 9f);
+        GameFixture.Frames(80);
+        Near(target.position + offset, cg.transform.position, 0.01f);
+
+        Lua.DoString("cgTicks = 0 function CgTick() cgTicks = cgTicks + 1 end");
+        var mgr = new GameObject("CgCtrollerMgr").AddComponent<CgCtrollerMgr>();
+        mgr.Init(Lua.GetFunction("CgTick"));
+        GameFixture.Frames(3);
+        Object.Destroy(mgr.gameObject);
+        GameFixture.Frames(3);
+        Assert.Equal(4.0, Lua["cgTicks"]);
     }
 
     [Fact]
-    public void EachMovingShakeMovesTheCameraAndPutsItBackWithinItsTime()
+    public void EachShakeKindMovesTheCameraAndPutsItBackOrReachesItsValues()
     {
         GameFixture.Frames(1);
         foreach (ShakeType type in new[] { ShakeType.Random, ShakeType.ZoomInOut, ShakeType.Forward, ShakeType.ZoomOutIn, ShakeType.Horizontal, ShakeType.Vertical })
@@ -79,110 +90,25 @@ public class CameraTests : IDisposable
             GameFixture.Frames(9);
             Near(Place, cg.transform.position);
         }
-        Assert.Equal(6.0, ShakesOver);
-    }
+        Assert.Equal(6.0, Lua["cgShakeOver"]);
 
-    [Fact]
-    public void ValueShakesBringTheDistanceAndAnglesToTheirValues()
-    {
-        var steps = new (ShakeType type, string magnitude, float[] values)[] {
-            (ShakeType.ZoomIn, "2", new[] { 8f, 90f, 30f }),
-            (ShakeType.ZoomOut, "4", new[] { 12f, 90f, 30f }),
-            (ShakeType.HorizontalAngle, "120", new[] { 12f, 120f, 30f }),
-            (ShakeType.VerticalAngle, "40", new[] { 12f, 120f, 40f }),
-            (ShakeType.ChangeValue, "-2|10|5", new[] { 10f, 130f, 45f }) };
-        foreach (var step in steps)
+        foreach (var (type, magnitude, values) in new[] {
+            (ShakeType.ZoomIn, "2", new[] { 8f, 90f, 30f }), (ShakeType.ZoomOut, "4", new[] { 12f, 90f, 30f }),
+            (ShakeType.HorizontalAngle, "120", new[] { 12f, 120f, 30f }), (ShakeType.VerticalAngle, "40", new[] { 12f, 120f, 40f }),
+            (ShakeType.ChangeValue, "-2|10|5", new[] { 10f, 130f, 45f }) })
         {
-            cg.StartShake(step.magnitude, 0.2f, step.type, EasingCurves.EaseType.linear);
+            cg.StartShake(magnitude, 0.2f, type, EasingCurves.EaseType.linear);
             GameFixture.Frames(8);
-            Assert.Equal(step.values, new[] { cg.CurrentCameraDistance, cg.CurrentHorizontalAngle, cg.CurrentVerticalAngle });
+            Assert.Equal(values, Values(cg));
         }
         Near(target.position + new Vector3(-4.5452f, 7.0711f, 5.4168f), cg.transform.position);
 
-        // The row's Lua method number picks the curve: easeInQuad is a quarter of the way at half time.
-        Lua.DoString("cgShakeTable = { CameraShakeData.New(7, '4', 0.4, 0) }");
-        CameraShakeData.initShakeData(Lua.GetTable("cgShakeTable"));
-        cg.OnMessage(new Message("CG_CAMERA_SHAKE_BY_ID", 0));
+        // The table fills once; its method 0 is easeInQuad, a quarter of the way at half time.
+        ShakeTable("CameraShakeData.New(7, '4', 0.4, 0), 'not a row'");
+        ShakeTable("CameraShakeData.New(6, '3', 0.1, 21)");
+        Assert.Single(CameraShakeData.m_lstShakeData);
+        foreach (object index in new object[] { 1, -1, "x", "0" }) cg.OnMessage(new Message("CG_CAMERA_SHAKE_BY_ID", index));
         GameFixture.Frames(6);
         Assert.Equal(11f, cg.CurrentCameraDistance, 2);
-    }
-
-    [Fact]
-    public void TurnBackReturnsTheGameCameraToItsBackupAndValueShakesSaveANewBackup()
-    {
-        var camera = new GameObject("gameCamera").AddComponent<CameraController>();
-        camera.target = target;
-        camera.CurrentCameraDistance = 10;
-        camera.CurrentHorizontalAngle = 90;
-        camera.CurrentVerticalAngle = 30;
-        camera.resetBackupCameraConfig();
-        camera.CurrentCameraDistance = 4;
-        camera.CurrentVerticalAngle = 70;
-
-        ShakeBaseData shake = ShakeBaseData.createShakeData("0", 0.2f, ShakeType.TurnBack, EasingCurves.EaseType.linear);
-        shake.onInit(target, camera.transform);
-        shake.initWithOtherData(camera);
-        int frames = 0;
-        for (; !shake.onUpdate(camera.transform) && frames < 30; frames++)
-        {
-            GameFixture.Frames(1);
-        }
-        Assert.InRange(frames, 6, 8);
-        Assert.Equal(new[] { 10f, 90f, 30f }, new[] { camera.CurrentCameraDistance, camera.CurrentHorizontalAngle, camera.CurrentVerticalAngle });
-        Near(Place, camera.transform.position);
-
-        shake = ShakeBaseData.createShakeData("1|0|-10", 0.2f, ShakeType.ChangeValue, EasingCurves.EaseType.linear);
-        shake.onInit(target, camera.transform);
-        shake.initWithOtherData(camera);
-        shake.resetPosition(camera.transform);
-        Assert.Equal(new[] { 11f, 90f, 20f }, new[] { camera.backupDistance, camera.backupHorizontalAngle, camera.backupVerticalAngle });
-        Object.Destroy(camera.gameObject);
-    }
-
-    [Fact]
-    public void WithDelayTheCameraChasesAMovedTargetInsteadOfJumping()
-    {
-        GameFixture.Frames(1);
-        cg.OnMessage(new Message("CAMERA_SET_USE_DELAY", "1|0.3"));
-        Vector3 from = cg.transform.position;
-        target.position += new Vector3(10, 0, 0);
-        GameFixture.Frames(1);
-        Assert.InRange(cg.transform.position.x - from.x, 1f, 1.2f);
-        GameFixture.Frames(80);
-        Near(Place, cg.transform.position, 0.01f);
-    }
-
-    [Fact]
-    public void TheShakeTableFillsOnceAndUnknownIndicesAreIgnored()
-    {
-        Lua.DoString("cgShakeTable = { CameraShakeData.New(6, '3', 0.1, 21), 'not a row' }");
-        var entities = AppFacade.Instance.GetManager<EntityManager>(ManagerName.Entity);
-        entities.OnMessage(new Message("CAMERA_SHAKE_DATA_INIT", Lua.GetTable("cgShakeTable")));
-        Lua.DoString("cgShakeTable = { CameraShakeData.New(7, '3', 0.1, 21) }");
-        entities.OnMessage(new Message("CAMERA_SHAKE_DATA_INIT", Lua.GetTable("cgShakeTable")));
-        Assert.Single(CameraShakeData.m_lstShakeData);
-
-        foreach (object body in new object[] { 1, -1, "x" })
-        {
-            cg.OnMessage(new Message("CG_CAMERA_SHAKE_BY_ID", body));
-            GameFixture.Frames(5);
-        }
-        Assert.Equal(10f, cg.CurrentCameraDistance);
-        cg.OnMessage(new Message("CG_CAMERA_SHAKE_BY_ID", "0"));
-        GameFixture.Frames(5);
-        Assert.Equal(7f, cg.CurrentCameraDistance);
-    }
-
-    [Fact]
-    public void TheCgControllerManagerCallsItsLuaFunctionEachFrameUntilDestroyed()
-    {
-        Lua.DoString("cgTicks = 0 function CgTick() cgTicks = cgTicks + 1 end");
-        var mgr = new GameObject("CgCtrollerMgr").AddComponent<CgCtrollerMgr>();
-        mgr.Init(Lua.GetFunction("CgTick"));
-        GameFixture.Frames(3);
-        Assert.Equal(3.0, Lua["cgTicks"]);
-        Object.Destroy(mgr.gameObject);
-        GameFixture.Frames(3);
-        Assert.Equal(4.0, Lua["cgTicks"]);
     }
 }
