@@ -125,6 +125,7 @@ public class SocketClient
     //连接上服务器
     void OnConnect(IAsyncResult asr)
     {
+        if (!EndConnect(asr)) return;
         outStream = client.GetStream();
         client.GetStream().BeginRead(byteBuffer, 0, MAX_READ, new AsyncCallback(OnRead), null);
         NetworkManager.AddEvent(Protocal.Connect, new ByteBuffer());
@@ -134,9 +135,25 @@ public class SocketClient
     void OnConnectPlayerServer(IAsyncResult asr)
     {
         Util.Log("OnConnectPlayerServer");
+        if (!EndConnect(asr)) return;
         outStream = client.GetStream();
         client.GetStream().BeginRead(byteBuffer, 0, MAX_READ, new AsyncCallback(OnRead), null);
         NetworkManager.AddEvent(Protocal.ConnectPlayerServer, new ByteBuffer());
+    }
+
+    //A failed connect is reported to Lua as Protocal.Exception
+    bool EndConnect(IAsyncResult asr)
+    {
+        try
+        {
+            client.EndConnect(asr);
+            return true;
+        }
+        catch (Exception ex)
+        {
+            OnDisconnected(DisType.Exception, ex.Message);
+            return false;
+        }
     }
 
     /// <summary>

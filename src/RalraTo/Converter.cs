@@ -53,7 +53,7 @@ namespace RalraTo
 		{
 			if (BitConverter.IsLittleEndian)
 			{
-				return swapByteOrder((int)value);
+				return BitConverter.Int32BitsToSingle(swapByteOrder(BitConverter.SingleToInt32Bits(value)));
 			}
 			return value;
 		}
