@@ -42,6 +42,7 @@ namespace RalraTo
         public static string SocketAddress = string.Empty;              //Socket服务器地址
         public static string ServerListUrl = string.Empty;              //服务器列表地址
         public static string NoticeUrl = string.Empty;                  //获取公告的URL
+        public static string OrderUrl = System.Environment.GetEnvironmentVariable("ORDER_URL") ?? "http://203.0.113.10/cgi-bin/sdk_xg_trade_make";    //Order server (SDKManager.RequestOrder); ORDER_URL overrides it
         public static string ResourcesVersion = string.Empty;           //资源版本
         public static string CodeVersion = string.Empty;                //资源描述文件的版本
         public static string AssetVersion = string.Empty;               //Lua版本

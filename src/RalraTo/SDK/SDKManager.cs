@@ -259,7 +259,7 @@ namespace RalraTo.SDK
             HttpManager httpMgr = AppFacade.Instance.GetManager<HttpManager>("HttpManager");
             // Posts the good id with the current user, server and zone. The reply arrives in
             // RequestOrderCallBack.
-            httpMgr.HttpPost("http://203.0.113.10/cgi-bin/sdk_xg_trade_make", dict, RequestOrderCallBack);
+            httpMgr.HttpPost(AppConst.OrderUrl, dict, RequestOrderCallBack);
         }
 
         public  void RequestU8SDKOrder(SDKPayInfo sdkPayInfo)
