@@ -7,6 +7,7 @@ using UnityEngine;
 int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
 Debug.Log("Data folder: " + Application.DataRoot);
 new GameObject("GameEntrance").AddComponent<RalraTo.GameEntrance>();
+new GameObject("SDKManager").AddComponent<RalraTo.SDK.SDKManager>();
 var clock = System.Diagnostics.Stopwatch.StartNew();
 for (int i = 0; i < frames && !Application.quitting; i++)
 {

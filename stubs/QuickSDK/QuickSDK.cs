@@ -1,4 +1,8 @@
-// Stand-in for the QuickSDK platform SDK (namespace quicksdk): declarations the game calls.
+// Stand-in for the QuickSDK platform SDK (namespace quicksdk). The SDK starts with its listener
+// (the game's QuickSDKListener component): it answers init, then signs in a local account of this
+// machine with a fresh token. Billing answers every order as failed (unpaid) unless a test's own
+// call approves the next one. There is no channel (channelType 0).
+using System;
 using UnityEngine;
 
 namespace quicksdk
@@ -21,13 +25,48 @@ namespace quicksdk
         public abstract void onPayCancel(PayResult payResult);
         public abstract void onPayFailed(PayResult payResult);
         public abstract void onExitSuccess();
+
+        void Start()
+        {
+            QuickSDK.getInstance().listener = this;
+            onInitSuccess();
+            onLoginSuccess(new UserInfo { uid = "local-" + Environment.UserName, userName = Environment.UserName, token = Guid.NewGuid().ToString("N") });
+        }
     }
 
     public class QuickSDK
     {
         static readonly QuickSDK instance = new QuickSDK();
+        internal QuickSDKListener listener;
+        bool approveNext;
+        int orders;
+
         public static QuickSDK getInstance() => instance;
         public int channelType() => 0;
-        public void pay(OrderInfo order, GameRoleInfo role) { }
+
+        /// <summary>Lets the next pay be paid. Only a test calls this; nothing else makes an order pass.</summary>
+        public void ApproveNextPay()
+        {
+            approveNext = true;
+        }
+
+        public void pay(OrderInfo order, GameRoleInfo role)
+        {
+            bool paid = approveNext;
+            approveNext = false;
+            if (listener == null)
+            {
+                return;
+            }
+            PayResult result = new PayResult { orderId = paid ? "QUICK." + (++orders) : string.Empty, cpOrderId = order.cpOrderID, extraParam = order.extrasParams };
+            if (paid)
+            {
+                listener.onPaySuccess(result);
+            }
+            else
+            {
+                listener.onPayFailed(result);
+            }
+        }
     }
 }

@@ -19,6 +19,7 @@ public class GameFixture
         PlayerPrefs.SetInt("SETTING_BLOOM", 1);
         PlayerPrefs.SetInt("SettingInterfereOtherSkillEffect", 1);
         Entrance = new GameObject("GameEntrance").AddComponent<RalraTo.GameEntrance>();
+        new GameObject("SDKManager").AddComponent<RalraTo.SDK.SDKManager>();
         Frames(2);
     }
 
