@@ -22,6 +22,9 @@ public static class LuaBinder
         L.BeginModule("Manager");
         RalraTo_Manager_AssetManagerWrap.Register(L);
         L.EndModule();
+        L.BeginModule("Tool");
+        RalraTo_Tool_VoiceWrap.Register(L);
+        L.EndModule();
         L.EndModule();
         L.BeginModule("System");
         L.BeginModule("Collections");
