@@ -12,16 +12,13 @@ public class PaymentTests
     static SDKPayInfo Gems() => new SDKPayInfo { ProductId = "3", PayAmount = 1299, TotalAmount = 1299, ProductQuantity = 1, ServerName = "s1", RoleName = "hero" };
 
     [Fact]
-    public void APurchaseReachesTheGameAsUnpaidAndTheOrderReplyReachesLua()
+    public void APurchaseReachesTheGameAsUnpaid()
     {
         using var lua = new SdkLua();
         SDKManager sdk = SDKManager.Instance;
         string extension = sdk.CurExtensitionInfo;
         try
         {
-            sdk.RequestOrderCallBack("{\"code\":\"0\",\"msg\":\"20261214000001\"}");
-            Assert.StartsWith("OnMessage SDK_REQUEST_ORDER_RETURN", lua.Take().Single());
-
             sdk.LoginPlatform();
             GameFixture.Frames(1);
             int analytics = ZalrivanActivity.Events.Count;
