@@ -98,7 +98,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> methodCache = new Dictionary<(Type, string, bool), MethodInfo>();
         [NonSerialized] internal bool started;
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         [NonSerialized] readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
@@ -107,14 +107,15 @@ namespace UnityEngine
 
         public bool useGUILayout { get; set; }
 
-        internal MethodInfo FindMethod(string name)
+        /// <summary>The message method; of two overloads, the one taking a value when withArg.</summary>
+        internal MethodInfo FindMethod(string name, bool withArg = false)
         {
-            var key = (GetType(), name);
+            var key = (GetType(), name, withArg);
             if (!methodCache.TryGetValue(key, out MethodInfo m))
             {
                 for (Type t = GetType(); t != null && m == null; t = t.BaseType)
                     foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (mi.Name == name && mi.GetParameters().Length <= 1) { m = mi; break; }
+                        if (mi.Name == name && mi.GetParameters().Length <= 1) { m = mi; if (mi.GetParameters().Length == (withArg ? 1 : 0)) break; }
                 methodCache[key] = m;
             }
             return m;
@@ -123,7 +124,7 @@ namespace UnityEngine
         /// <summary>Calls a Unity message by name; true when the behaviour has it.</summary>
         internal bool CallMessage(string name, object arg = null)
         {
-            MethodInfo m = FindMethod(name);
+            MethodInfo m = FindMethod(name, arg != null);
             if (m == null) return false;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
             object r;
