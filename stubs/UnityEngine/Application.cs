@@ -51,7 +51,8 @@ namespace UnityEngine
         public static string streamingAssetsPath => DataRoot + "/StreamingAssets";
         public static string temporaryCachePath => DataRoot + "/cache";
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform => false;
+        /// <summary>False on this machine; a test may set it to play a phone.</summary>
+        public static bool isMobilePlatform { get; set; }
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string version => "1.0";

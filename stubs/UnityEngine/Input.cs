@@ -1,5 +1,7 @@
 // Stand-in for Unity's Input: a state that the host or a test sets (touches, mouse, keys).
-// Key and button "down"/"up" states last for the frame in which they were set.
+// Key and button "down"/"up" states last for the frame in which they were set. As on a phone,
+// touches also act as the left mouse button: a touch that begins presses it, one that ends
+// releases it, and the mouse position follows the first touch.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,7 +26,8 @@ namespace UnityEngine
 
         /// <summary>The touches of this frame, set by the host or a test.</summary>
         public static List<Touch> Touches { get; } = new List<Touch>();
-        public static Vector3 mousePosition { get; set; }
+        static Vector3 mouse;
+        public static Vector3 mousePosition { get { return Touches.Count > 0 ? (Vector3)Touches[0].position : mouse; } set { mouse = value; } }
         public static int touchCount => Touches.Count;
         public static Touch GetTouch(int index) => Touches[index];
 
@@ -43,8 +46,9 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out int f) && f == Time.frameCount;
-        public static bool GetMouseButton(int button) => mouseHeld.Contains(button);
-        public static bool GetMouseButtonDown(int button) => mouseDownFrame.TryGetValue(button, out int f) && f == Time.frameCount;
-        public static bool GetMouseButtonUp(int button) => mouseUpFrame.TryGetValue(button, out int f) && f == Time.frameCount;
+        public static bool GetMouseButton(int button) => mouseHeld.Contains(button) || Touched(button, TouchPhase.Began, TouchPhase.Moved, TouchPhase.Stationary);
+        public static bool GetMouseButtonDown(int button) => mouseDownFrame.TryGetValue(button, out int f) && f == Time.frameCount || Touched(button, TouchPhase.Began);
+        public static bool GetMouseButtonUp(int button) => mouseUpFrame.TryGetValue(button, out int f) && f == Time.frameCount || Touched(button, TouchPhase.Ended, TouchPhase.Canceled);
+        static bool Touched(int button, params TouchPhase[] phases) => button == 0 && Touches.Exists(t => System.Array.IndexOf(phases, t.phase) >= 0);
     }
 }
