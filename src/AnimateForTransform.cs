@@ -86,6 +86,7 @@ public class AnimateForTransform : MonoBehaviour
                     else
                     {
                         _isRunningScale = false;
+                        _trMy.localScale = lstTimeScale[_index - 1].vec;
                     }
                     // Returning here skips rotation and position for this frame.
                     return;
@@ -118,6 +119,7 @@ public class AnimateForTransform : MonoBehaviour
                     else
                     {
                         _isRunningRot = false;
+                        _trMy.localEulerAngles = lstTimeRot[_index2 - 1].vec;
                     }
                     return;
                 }
@@ -149,8 +151,7 @@ public class AnimateForTransform : MonoBehaviour
                     else
                     {
                         _isRunningTranslation = false;
-                        // A finished one-shot position track snaps to the last key, which the
-                        // scale and rotation tracks do not do.
+                        // A finished one-shot track snaps to its last key.
                         _trMy.localPosition = lstTimeTranslate[_index3 - 1].vec;
                     }
                     return;
