@@ -73,7 +73,7 @@ namespace UnityEngine
                 Player.Track(this);
                 OnAwake();
             }
-            if (enabledRaw && !destroyed) SetRunning(active);
+            if (enabledRaw && !destroyed) SetRunning(active && gameObjectRaw.activeInHierarchy);
         }
 
         void SetRunning(bool on)
