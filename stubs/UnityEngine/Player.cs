@@ -44,6 +44,7 @@ namespace UnityEngine
             RunCoroutines(live, false);
             foreach (MonoBehaviour b in live) if (b.running && !b.destroyed) b.RunInvokes();
             Each(live, "LateUpdate");
+            GUI.Labels.Clear();
             Each(live, "OnGUI");
             RunCoroutines(live, true);
             foreach (var d in pendingDestroys.ToArray())
