@@ -8,6 +8,7 @@ int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
 Debug.Log("Data folder: " + Application.DataRoot);
 new GameObject("GameEntrance").AddComponent<RalraTo.GameEntrance>();
 new GameObject("SDKManager").AddComponent<RalraTo.SDK.SDKManager>();
+new GameObject("UI_Root_Pre").AddComponent<PreHotView>(); // the boot scene's start-up view
 var clock = System.Diagnostics.Stopwatch.StartNew();
 for (int i = 0; i < frames && !Application.quitting; i++)
 {

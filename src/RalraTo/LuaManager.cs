@@ -1,5 +1,6 @@
 using UnityEngine;
 using LuaInterface;
+using RalraTo.Manager;
 
 namespace RalraTo
 {
@@ -15,6 +16,31 @@ namespace RalraTo
             lua = new LuaState();
             lua.Start();
             LuaBinder.Bind(lua);
+            lua.Loader = LoadCode;
+        }
+
+        /// <summary>
+        /// Lua files come from ResourceManager's code cache, keyed by the lower-case entry path in
+        /// the luadata/luacode bundles: "Main.lua" is main.lua, require "Common.define" is
+        /// common/define.lua.
+        /// </summary>
+        byte[] LoadCode(string name)
+        {
+            return AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource).getLuaCode(name.ToLower());
+        }
+
+        /// <summary>
+        /// Runs the entry script Main.lua and its Main(), when the code cache holds it.
+        /// </summary>
+        public void StartMain()
+        {
+            if (LoadCode("Main.lua") == null)
+            {
+                Debug.Log("No Main.lua in the Lua code bundles.");
+                return;
+            }
+            lua.DoFile("Main.lua");
+            CallFunction("Main");
         }
 
         /// <summary>

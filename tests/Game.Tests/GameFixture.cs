@@ -15,6 +15,13 @@ public class GameFixture
     {
         Environment.SetEnvironmentVariable("GAME_DATA", DataRoot);
         Directory.CreateDirectory(DataRoot);
+        string shipped = Path.Combine(AppContext.BaseDirectory, "GameData");
+        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(DataRoot, Path.GetRelativePath(shipped, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(file, to);
+        }
         PlayerPrefs.SetInt("SETTING_AUTO_RENDER", 0);
         PlayerPrefs.SetInt("SETTING_BLOOM", 1);
         PlayerPrefs.SetInt("SettingInterfereOtherSkillEffect", 1);
