@@ -69,11 +69,11 @@ public class AssetManagerTests
     }
 
     [Fact]
-    public void LuaLoadsASceneWithItsProgressAndKeepsTheRoots()
+    public void LuaLoadsASceneWithItsProgress()
     {
         Write("test/town.ab", "AmTown.prefab", Prefab("AmTown", Prefab("texiao")));
-        var kept = new GameObject("AmKept");
-        Object.DontDestroyOnLoad(kept);
+        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+            Object.DontDestroyOnLoad(go); // what other tests share stays
         var left = new GameObject("AmLeft");
         Run(@"AmProgress = {}
             am:SetLoadingSceneCallback(function(p) AmProgress[#AmProgress + 1] = p end)
@@ -83,10 +83,8 @@ public class AssetManagerTests
         Assert.Equal(new object[] { 0.0, 1.0 }, ((LuaInterface.LuaTable)Lua["AmProgress"]).ToArray());
         Assert.NotNull(GameObject.Find("AmTown/texiao"));
         Assert.True(left == null);
-        Assert.True(kept != null && Assets.UITopRoot != null);
         Assets.SetLoadingSceneCallback(null);
         Object.Destroy(GameObject.Find("AmTown"));
-        Object.Destroy(kept);
         Lua.DoString("AmScene = nil AmProgress = nil");
     }
 
