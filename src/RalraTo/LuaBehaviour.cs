@@ -10,11 +10,12 @@ namespace RalraTo
 {
     /// <summary>
     /// Forwards lifecycle and UI events to the Lua table named after this GameObject. Nothing
-    /// reaches Lua until the static initialize flag is set.
+    /// reaches Lua until the static initialize flag is set, which LuaManager does when the Lua
+    /// side starts.
     /// </summary>
     public class LuaBehaviour : View
     {
-        protected static bool initialize = false;
+        internal static bool initialize = false;
         private LuaFunction luafuncOnScrollValueChange;
         private LuaFunction luaInputTextChange;
         public delegate void funcCall(GameObject go);

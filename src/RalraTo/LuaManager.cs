@@ -34,6 +34,7 @@ namespace RalraTo
         /// </summary>
         public void StartMain()
         {
+            LuaBehaviour.initialize = true;
             if (LoadCode("Main.lua") == null)
             {
                 Debug.Log("No Main.lua in the Lua code bundles.");

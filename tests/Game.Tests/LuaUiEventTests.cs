@@ -72,6 +72,22 @@ public class LuaUiEventTests
     }
 
     [Fact]
+    public void OnceTheLuaSideStartsABehaviourCallsTheLuaTableNamedAfterItsObject()
+    {
+        for (int i = 0; i < 100 && !LuaBehaviour.initialize; i++) GameFixture.Frames(1);
+        Got();
+        Run("LuaBhvPanel = { Awake = function(go) UiRec('awake', go ~= nil) end, OnClick = function(go) UiRec('click') end }");
+        var panel = new GameObject("LuaBhvPanel");
+        using (Owned(panel))
+        {
+            panel.AddComponent<LuaBehaviour>();
+            panel.SendMessage("OnClick");
+            Assert.Equal("awake true|click", Got());
+        }
+        Run("LuaBhvPanel = nil");
+    }
+
+    [Fact]
     public void AModelDragTurnsItsTargetAndAScrollListenerTellsDragsFromOtherMoves()
     {
         var panel = new GameObject("UiEventPanel3");

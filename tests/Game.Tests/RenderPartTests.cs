@@ -109,6 +109,8 @@ public class RenderPartTests
             monster.OnMessage(new Message("ENTITY_SET_RENDER_QUALITY"));
             Assert.Equal(ShaderTool.m_strAlphaCutShaderName, ShaderOf(monsterSkins));
             Assert.False(monsterSkins[0].receiveShadows);
+            for (int i = 0; i < 30 && monster.transform.Find("fake_shadow") == null; i++) GameFixture.Frames(1);
+            Assert.Equal(monster.gameObject.layer, monster.transform.Find("fake_shadow").gameObject.layer);
             AppConst.RenderQuality = 2;
             monster.OnMessage(new Message("ENTITY_SET_RENDER_QUALITY"));
             Assert.Equal(ShaderTool.m_strSimpleRimShader, ShaderOf(monsterSkins));
