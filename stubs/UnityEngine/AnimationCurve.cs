@@ -26,7 +26,6 @@ namespace UnityEngine
         }
         public int length => keyList.Count;
         public Keyframe this[int index] => keyList[index];
-        public int AddKey(float time, float value) { keyList.Add(new Keyframe(time, value)); keys = keyList.ToArray(); return keyList.FindIndex(k => k.time == time); }
 
         public float Evaluate(float t)
         {
@@ -49,6 +48,5 @@ namespace UnityEngine
             float tan = t1 == t0 ? 0 : (v1 - v0) / (t1 - t0);
             return new AnimationCurve(new Keyframe(t0, v0, 0, tan), new Keyframe(t1, v1, tan, 0));
         }
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
     }
 }

@@ -12,9 +12,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
@@ -31,7 +28,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, Unknown = 42 }
 
     public static class Application
     {
@@ -49,19 +45,11 @@ namespace UnityEngine
         public static string dataPath => DataRoot + "/Data";
         public static string persistentDataPath => DataRoot + "/persistent";
         public static string streamingAssetsPath => DataRoot + "/StreamingAssets";
-        public static string temporaryCachePath => DataRoot + "/cache";
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         /// <summary>False on this machine; a test may set it to play a phone.</summary>
         public static bool isMobilePlatform { get; set; }
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static string version => "1.0";
-        public static string identifier => "com.ralrato.game";
-        public static string productName => "RalraTo";
-        public static string unityVersion => "stand-in";
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         /// <summary>Reachability of this machine: any network interface up beside loopback.</summary>
         public static NetworkReachability internetReachability
@@ -102,11 +90,9 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static float dpi => 96f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
     public static class SystemInfo
@@ -117,8 +103,6 @@ namespace UnityEngine
         public static string operatingSystem => Environment.OSVersion.VersionString;
         public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
         public static int processorCount => Environment.ProcessorCount;
-        public static int graphicsMemorySize => 0;
-        public static string graphicsDeviceName => "none";
         public static string processorType => System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString();
     }
 }

@@ -15,8 +15,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float spatialBlend;
         public float maxDistance = 500f;
-        public float minDistance = 1f;
-        public bool mute;
         float playTime = -1f;
         bool paused;
         float pausedAt;

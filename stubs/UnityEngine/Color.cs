@@ -13,9 +13,6 @@ namespace UnityEngine
         public static Color red => new Color(1, 0, 0, 1);
         public static Color green => new Color(0, 1, 0, 1);
         public static Color blue => new Color(0, 0, 1, 1);
-        public static Color yellow => new Color(1, 0.92f, 0.016f, 1);
-        public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-        public static Color grey => gray;
         public static Color clear => new Color(0, 0, 0, 0);
         public float this[int i]
         {
@@ -68,7 +65,6 @@ namespace UnityEngine
         public float yMax { get { return y + height; } set { height = value - y; } }
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
         public bool Contains(Vector3 p) => Contains((Vector2)p);
-        public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
         public override string ToString() => string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
     }
 }

@@ -105,7 +105,6 @@ namespace UnityEngine
 
         class InvokeEntry { public string method; public float time, repeat; }
 
-        public bool useGUILayout { get; set; }
 
         /// <summary>The message method; of two overloads, the one taking a value when withArg.</summary>
         internal MethodInfo FindMethod(string name, bool withArg = false)
@@ -182,6 +181,5 @@ namespace UnityEngine
             }
         }
 
-        public static void print(object message) => Debug.Log(message);
     }
 }

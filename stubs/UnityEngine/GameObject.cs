@@ -169,9 +169,6 @@ namespace UnityEngine
             }
             return Player.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Player.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Player.AllGameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         internal override void DestroyNow()
         {

@@ -35,22 +35,15 @@ namespace UnityEngine
         public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static float Round(float f) => (float)Math.Round(f, MidpointRounding.ToEven);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-        public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
-        public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
-        public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), 1.1e-44f);
         public static float MoveTowards(float cur, float target, float d) => Abs(target - cur) <= d ? target : cur + Sign(target - cur) * d;
         public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360); return d > 180 ? d - 360 : d; }
-        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
-        public static float MoveTowardsAngle(float cur, float target, float d) => MoveTowards(cur, cur + DeltaAngle(cur, target), d);
-        public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
         public static float SmoothDamp(float cur, float target, ref float vel, float smooth) => SmoothDamp(cur, target, ref vel, smooth, Infinity, Time.deltaTime);
         public static float SmoothDamp(float cur, float target, ref float vel, float smooth, float maxSpeed, float dt)
         {
@@ -66,7 +59,6 @@ namespace UnityEngine
             if (target - cur > 0 == r > target) { r = target; vel = dt > 0 ? (r - target) / dt : 0; }
             return r;
         }
-        public static bool IsPowerOfTwo(int v) => v > 0 && (v & (v - 1)) == 0;
     }
 
     public static class Random

@@ -67,15 +67,5 @@ namespace UnityEngine
                 foreach (Coroutine c in b.coroutines.ToArray())
                     if (!c.done && !c.Waiting(endOfFrame)) c.Step();
         }
-
-        /// <summary>Destroys every object and resets the clock: a fresh player for a test.</summary>
-        public static void Reset()
-        {
-            foreach (GameObject go in objects.ToArray()) if (go && go.transform.parent == null) go.DestroyNow();
-            objects.Clear();
-            behaviours.Clear();
-            pendingDestroys.Clear();
-            Application.quitRequested = false;
-        }
     }
 }

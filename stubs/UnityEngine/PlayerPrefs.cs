@@ -57,7 +57,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -75,16 +74,11 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e);
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0) { }
     }
 }

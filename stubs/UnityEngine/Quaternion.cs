@@ -130,7 +130,6 @@ namespace UnityEngine
             float wa = Mathf.Sin((1 - t) * th) / s, wb = Mathf.Sin(t * th) / s;
             return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
         }
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
         static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);

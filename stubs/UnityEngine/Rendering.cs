@@ -53,12 +53,6 @@ namespace UnityEngine
             if (h == 0) return new Vector3(0.5f, 0.5f, local.z);
             return new Vector3(local.x / w * 0.5f + 0.5f, local.y / h * 0.5f + 0.5f, local.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 v = WorldToViewportPoint(p);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
     }
 
     public class Renderer : Component
@@ -100,7 +94,6 @@ namespace UnityEngine
             get { Material[] m = materials; return m.Length > 0 ? m[0] : null; }
             set { shared = new[] { value }; instanced = true; }
         }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public class MeshRenderer : Renderer { }
@@ -151,7 +144,6 @@ namespace UnityEngine
             if (!shaders.TryGetValue(name, out Shader s)) shaders[name] = s = new Shader { name = name };
             return s;
         }
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     public class Material : Object
@@ -240,7 +232,6 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public RenderMode renderMode;
         public Camera worldCamera;
-        public float planeDistance = 100f;
         /// <summary>Lays out every layout group now, as Unity's canvas update does.</summary>
         public static void ForceUpdateCanvases() { foreach (var g in FindObjectsOfType<UI.HorizontalOrVerticalLayoutGroup>()) g.SetLayout(); }
     }
@@ -251,7 +242,6 @@ namespace UnityEngine
         public void SetColor(Color c) => color = c;
         public Color GetColor() => color;
         public void SetAlpha(float a) => color.a = a;
-        public float GetAlpha() => color.a;
     }
 
     public struct UIVertex
@@ -261,14 +251,12 @@ namespace UnityEngine
         public Vector4 tangent;
         public Color32 color;
         public Vector2 uv0, uv1;
-        public static UIVertex simpleVert => new UIVertex { color = new Color32(255, 255, 255, 255), normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1) };
     }
 
     public static class LayerMask
     {
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "MainEntity", "Entity" };
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
     }
 
     public enum BlendWeights { OneBone = 1, TwoBones = 2, FourBones = 4 }

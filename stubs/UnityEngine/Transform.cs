@@ -84,7 +84,6 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0 ? a : a / b;
         internal virtual void OnParentChanged() { }
 
-        public void SetPositionAndRotation(Vector3 pos, Quaternion rot) { position = pos; rotation = rot; }
 
         public Transform Find(string n)
         {
@@ -98,7 +97,6 @@ namespace UnityEngine
             }
             return cur;
         }
-        public Transform FindChild(string n) => Find(n);
 
         public int GetSiblingIndex() => parentRaw == null ? 0 : parentRaw.children.IndexOf(this);
         public void SetSiblingIndex(int index)
@@ -109,16 +107,12 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRaw) if (t == p) return true; return false; }
 
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
-        public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
         public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);

@@ -81,8 +81,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-        public static Vector3 Project(Vector3 v, Vector3 n) { float d = Dot(n, n); return d < 1e-15f ? zero : n * (Dot(v, n) / d); }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) => v - Project(v, n);
         public static float Angle(Vector3 a, Vector3 b)
         {
             float d = Mathf.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
