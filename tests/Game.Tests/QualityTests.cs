@@ -87,17 +87,10 @@ public class QualityTests
     [Fact]
     public void F9HidesAndF10ShowsTheUIRootsAndTheOverlaysShowFpsAndLua()
     {
-        var made = new List<GameObject> { new GameObject("DebugTools", typeof(Test), typeof(ShowFPS), typeof(ShowLuaInfo), typeof(testLua)) };
-        GameObject ui = GameObject.Find("UI_Root");
-        if (ui == null) made.Add(ui = new GameObject("UI_Root"));
-        var roots = new List<GameObject>();
-        foreach (string name in new[] { "LowRoot", "NormalRoot", "PopupRoot", "MediumRoot", "TopRoot" })
-        {
-            Transform t = ui.transform.Find(name);
-            if (t == null) made.Add((t = new GameObject(name).transform).gameObject);
-            t.SetParent(ui.transform);
-            roots.Add(t.gameObject);
-        }
+        var tools = new GameObject("DebugTools", typeof(Test), typeof(ShowFPS), typeof(ShowLuaInfo), typeof(testLua));
+        AssetManager am = LuaHelper.GetAssetManager();
+        am.CreateUIRoot();
+        var roots = new List<GameObject> { am.UILowRoot.gameObject, am.UINormalRoot.gameObject, am.UIMediumRoot.gameObject, am.UIPopupRoot.gameObject, am.UITopRoot.gameObject };
         try
         {
             ShowFPS.iCurIndex = -1;
@@ -118,7 +111,7 @@ public class QualityTests
         }
         finally
         {
-            foreach (GameObject go in made) GameObject.Destroy(go);
+            GameObject.Destroy(tools);
             Frames(1);
         }
     }

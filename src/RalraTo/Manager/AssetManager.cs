@@ -63,8 +63,9 @@ namespace RalraTo.Manager
         }
 
         /// <summary>
-        /// Builds the UI canvas with its camera and layers (HUD below Low, Normal, Medium, Popup
-        /// and Top), the event system and the scene root, all kept across scene loads. Runs once.
+        /// Builds the UI canvas UI_Root with its camera and layers (HUD below LowRoot, NormalRoot,
+        /// MediumRoot, PopupRoot and TopRoot, the names Test looks up), the event system and the
+        /// scene root, all kept across scene loads. Runs once.
         /// </summary>
         public void CreateUIRoot()
         {
@@ -72,7 +73,7 @@ namespace RalraTo.Manager
             {
                 return;
             }
-            GameObject root = new GameObject("UIRoot");
+            GameObject root = new GameObject("UI_Root");
             root.AddComponent<RectTransform>();
             root.layer = LayerMask.NameToLayer("UI");
             DontDestroyOnLoad(root);
@@ -91,11 +92,11 @@ namespace RalraTo.Manager
             root.AddComponent<GraphicRaycaster>();
             UIParent = root.transform;
             _trHud = CreateLayer("HUD");
-            UILowRoot = CreateLayer("UILowRoot");
-            UINormalRoot = CreateLayer("UINormalRoot");
-            UIMediumRoot = CreateLayer("UIMediumRoot");
-            UIPopupRoot = CreateLayer("UIPopupRoot");
-            UITopRoot = CreateLayer("UITopRoot");
+            UILowRoot = CreateLayer("LowRoot");
+            UINormalRoot = CreateLayer("NormalRoot");
+            UIMediumRoot = CreateLayer("MediumRoot");
+            UIPopupRoot = CreateLayer("PopupRoot");
+            UITopRoot = CreateLayer("TopRoot");
             UIManager.uiCamera = camera;
             UIManager.UIRootCanvas = mCanvas;
 
