@@ -6,8 +6,9 @@ using UnityEngine;
 
 int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
 Debug.Log("Data folder: " + Application.DataRoot);
-new GameObject("GameEntrance").AddComponent<RalraTo.GameEntrance>();
-new GameObject("SDKManager").AddComponent<RalraTo.SDK.SDKManager>();
+GameObject boot = new GameObject("GameEntrance");
+boot.AddComponent<RalraTo.GameEntrance>();
+boot.AddComponent<RalraTo.SDK.SDKManager>(); // the boot scene's SDK object, kept with the entrance
 new GameObject("UI_Root_Pre").AddComponent<PreHotView>(); // the boot scene's start-up view
 var clock = System.Diagnostics.Stopwatch.StartNew();
 for (int i = 0; i < frames && !Application.quitting; i++)

@@ -62,6 +62,19 @@ namespace RalraTo
             lua.LuaGC(LuaGCOptions.LUA_GCCOLLECT);
         }
 
+        /// <summary>
+        /// Once a second the Lua memory in KB goes to ShowLuaInfo, with the last reading kept as
+        /// its previous one.
+        /// </summary>
+        void Update()
+        {
+            if (Time.frameCount % AppConst.GameFrameRate == 0)
+            {
+                ShowLuaInfo.PreMemroysCount = ShowLuaInfo.LuaMemroysCount;
+                ShowLuaInfo.LuaMemroysCount = lua.LuaGC(LuaGCOptions.LUA_GCCOUNT) + lua.LuaGC(LuaGCOptions.LUA_GCCOUNTB) / 1024.0;
+            }
+        }
+
         void OnDestroy()
         {
             lua.Dispose();

@@ -27,7 +27,11 @@ namespace YunvaIM
         {
             get
             {
-                if (inst == null) inst = new GameObject(typeof(T).Name).AddComponent<T>();
+                if (inst == null)
+                {
+                    inst = new GameObject(typeof(T).Name).AddComponent<T>();
+                    DontDestroyOnLoad(inst.gameObject);
+                }
                 return inst;
             }
         }

@@ -72,8 +72,6 @@ public class AssetManagerTests
     public void LuaLoadsASceneWithItsProgress()
     {
         Write("test/town.ab", "AmTown.prefab", Prefab("AmTown", Prefab("texiao")));
-        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
-            Object.DontDestroyOnLoad(go); // what other tests share stays
         var left = new GameObject("AmLeft");
         Run(@"AmProgress = {}
             am:SetLoadingSceneCallback(function(p) AmProgress[#AmProgress + 1] = p end)

@@ -7,7 +7,7 @@ using Xunit;
 /// The program as the host starts it, booted once for all tests: a fresh data folder with saved
 /// settings, the boot GameObject with GameEntrance, and the first frames.
 /// </summary>
-public class GameFixture
+public class GameFixture : IDisposable
 {
     public static readonly string DataRoot = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
@@ -26,11 +26,16 @@ public class GameFixture
         PlayerPrefs.SetInt("SETTING_BLOOM", 1);
         PlayerPrefs.SetInt("SettingInterfereOtherSkillEffect", 1);
         Entrance = new GameObject("GameEntrance").AddComponent<RalraTo.GameEntrance>();
-        new GameObject("SDKManager").AddComponent<RalraTo.SDK.SDKManager>();
+        Entrance.gameObject.AddComponent<RalraTo.SDK.SDKManager>();
         Frames(2);
     }
 
     public RalraTo.GameEntrance Entrance { get; }
+
+    public void Dispose()
+    {
+        Directory.Delete(DataRoot, true);
+    }
 
     public static void Frames(int count)
     {

@@ -46,20 +46,17 @@ public class HttpPostAndDownloadTests : IDisposable
     {
         lua.DoString(@"OrderTest = { saved = InterfaceManager }
             InterfaceManager = { OnMessage = function(name, body) if name == 'SDK_REQUEST_ORDER_RETURN' then OrderTest.good = body end end }");
+        string url = AppConst.OrderUrl;
         AppConst.OrderUrl = Url(HttpServer.OrderPath);
-        SDKManager saved = SDKManager.Instance;
-        SDKManager sdk = new GameObject("SDKManager").AddComponent<SDKManager>();
         try
         {
-            sdk.RequestOrder("6001");
+            SDKManager.Instance.RequestOrder("6001");
             Assert.True(NetWait.Until(() => lua["OrderTest.good"] != null));
             Assert.Equal("6001", lua["OrderTest.good"]);
         }
         finally
         {
-            UnityEngine.Object.Destroy(sdk.m_ZalrivanListener.gameObject);
-            UnityEngine.Object.Destroy(sdk.gameObject);
-            SDKManager.Instance = saved;
+            AppConst.OrderUrl = url;
             lua.DoString("InterfaceManager = OrderTest.saved OrderTest = nil");
         }
     }

@@ -106,7 +106,8 @@ public class QualityTests
             int objects = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua).lua.translator.getTestCount();
             Assert.Contains("FPS:30.00  empty:" + ShowFPS.iEmptyCount + "  index:" + ShowFPS.iCurIndex, GUI.Labels);
             Assert.True(ShowFPS.iCurIndex >= 0);
-            Assert.Contains("LUA栈堆内存:0.00KB", GUI.Labels);
+            Assert.Contains("LUA栈堆内存:" + ShowLuaInfo.LuaMemroysCount.ToString("f2") + "KB", GUI.Labels);
+            Assert.True(ShowLuaInfo.LuaMemroysCount > 0);
             Assert.Contains("objSize:" + objects, GUI.Labels);
         }
         finally

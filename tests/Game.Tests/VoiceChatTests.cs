@@ -20,7 +20,6 @@ public class VoiceChatTests
     [Fact]
     public void LuaRecordsAVoiceMessageAndPlaysItBack()
     {
-        SignIn();
         Run("VoiceGot, VoicePlay = nil, {} RalraTo.Tool.Voice.StartVoiceRecord('chat')");
         GameFixture.Frames(60);
         Run("RalraTo.Tool.Voice.FinishVoiceRecord(function(...) VoiceGot = { ... } end)");
@@ -40,7 +39,6 @@ public class VoiceChatTests
     [Fact]
     public void FailedStopsCancelsStoppedPlaysAndSignedOutSpeechReachLua()
     {
-        SignIn();
         Run(@"VoiceGot = {} function VoiceTestDone(...) VoiceGot[#VoiceGot + 1] = table.concat({ ... }, ',') end
             RalraTo.Tool.Voice.FinishVoiceRecord(VoiceTestDone)
             RalraTo.Tool.Voice.StartVoiceRecord('x') RalraTo.Tool.Voice.CancelVoiceRecord()

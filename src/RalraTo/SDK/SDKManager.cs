@@ -59,6 +59,7 @@ namespace RalraTo.SDK
             AppConst.RemoteDiffResourceURL = GetSDKParam("RemoteDiffURL");
             Debug.LogError("AppConst.RemoteDiffResourceURL:" + AppConst.RemoteDiffResourceURL);
             m_ZalrivanListener.InitZALRIVANLintener();
+            YYInit();
         }
         private AndroidJavaClass javaInterface = null;
         /// <summary>
