@@ -17,10 +17,13 @@ public static class LuaBinder
         UI_JoyStickWrap.Register(L);
         L.BeginModule("RalraTo");
         RalraTo_AppConstWrap.Register(L);
+        RalraTo_ByteBufferWrap.Register(L);
         RalraTo_LuaBehaviourWrap.Register(L);
         RalraTo_LuaHelperWrap.Register(L);
         L.BeginModule("Manager");
         RalraTo_Manager_AssetManagerWrap.Register(L);
+        RalraTo_Manager_NetworkManagerWrap.Register(L);
+        RalraTo_Manager_ResourceManagerWrap.Register(L);
         L.EndModule();
         L.BeginModule("Tool");
         RalraTo_Tool_VoiceWrap.Register(L);

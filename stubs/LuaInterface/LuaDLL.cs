@@ -105,6 +105,13 @@ namespace LuaInterface
             throw ToLua.ArgError(l, index, "number");
         }
 
+        /// <summary>A whole number taken exactly from a Lua integer, else from the number's value.</summary>
+        public static long tolua_checkint64(IntPtr L, int index)
+        {
+            Lua l = Lua.FromIntPtr(L);
+            return l.IsInteger(index) ? l.ToInteger(index) : (long)luaL_checknumber(L, index);
+        }
+
         public static bool luaL_checkboolean(IntPtr L, int index)
         {
             Lua l = Lua.FromIntPtr(L);

@@ -72,6 +72,13 @@ namespace LuaInterface
             return (T[])CheckObject(L, index, typeof(T[]));
         }
 
+        /// <summary>Bytes from a Lua string (as LuaByteBuffer pushes them), else from a table of numbers or nil.</summary>
+        public static byte[] CheckByteBuffer(IntPtr L, int index)
+        {
+            Lua l = Lua.FromIntPtr(L);
+            return l.Type(index) == LuaType.String ? l.ToBuffer(index, false) : CheckObjectArray<byte>(L, index);
+        }
+
         public static string CheckString(IntPtr L, int index)
         {
             return (string)CheckObject(L, index, typeof(string));

@@ -38,7 +38,7 @@ public class AssetBundleTests
             Assert.True(hero == null);
 
             Lua.DoString("function BtHero(go) BtGot = go end");
-            Res.LoadAsset("test/hero", "Hero", Lua.GetFunction("BtHero"));
+            Lua.DoString("RalraTo.LuaHelper.GetResManager():LoadAsset('test/hero', 'Hero', BtHero)");
             Assert.Null(Lua["BtGot"]);
             Until(() => Lua["BtGot"] != null);
             Assert.Equal("Hero", ((GameObject)Lua["BtGot"]).name);

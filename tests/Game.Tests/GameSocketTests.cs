@@ -70,26 +70,40 @@ public class GameSocketTests : IDisposable
     }
 
     [Fact]
-    public void ConnectsSendsTwoMessagesGetsTheAnswersInLuaAndTheServerClose()
+    public void LuaConnectsSendsTwoMessagesReadsTheAnswersAndSeesTheServerClose()
     {
-        net.SendConnect();
+        lua.DoString(@"
+            net = RalraTo.LuaHelper.GetNetManager()
+            local on = Network.OnSocket
+            function Network.OnSocket(id, buf)
+                on(id, buf)
+                if id == 1001 then Network.body = buf:ReadBuffer() elseif id == 1002 then Network.text = buf:ReadString() end
+            end
+            net:SendConnect()");
         Assert.True(NetWait.Until(() => Ids().Count == 1));
         Assert.Equal(Protocal.Connect, Ids()[0]);
 
-        byte[] body = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
-        Assert.True(net.SendMessage(Message(1001, body)));
-        ByteBuffer second = new ByteBuffer();
-        second.WriteShort(1002);
-        second.WriteString("你好 socket");
-        Assert.True(net.SendMessage(second));
+        lua.DoString(@"
+            local t = {} for i = 0, 299 do t[#t + 1] = string.char(i % 256) end
+            sent = table.concat(t)
+            local m = RalraTo.ByteBuffer.New()
+            m:WriteShort(1001) m:WriteBuffer(sent)
+            local second = RalraTo.ByteBuffer.New()
+            second:WriteShort(1002) second:WriteString('你好 socket')
+            ok = net:SendMessage(m) and net:SendMessage(second)");
+        Assert.Equal(true, lua["ok"]);
         Assert.True(NetWait.Until(() => Ids().Count == 3));
         Assert.Equal(new[] { Protocal.Connect, 1001, 1002 }, Ids());
-        Assert.Equal(body, Buf(2).ReadBuffer().buffer);
-        Assert.Equal("你好 socket", Buf(3).ReadString());
+        lua.DoString("same = Network.body == sent");
+        Assert.Equal(true, lua["same"]);
+        Assert.Equal("你好 socket", lua["Network.text"]);
 
         server.CloseAll();
         Assert.True(NetWait.Until(() => Ids().Count == 4));
         Assert.Equal(Protocal.Disconnect, Ids()[3]);
+        Assert.Throws<LuaException>(() => lua.DoString("net:SendMessage('not a ByteBuffer')"));
+        Assert.Throws<LuaException>(() => lua.DoString("RalraTo.ByteBuffer.New():WriteShort({})"));
+        lua.DoString("net, sent, ok, same = nil");
     }
 
     [Fact]
@@ -97,7 +111,7 @@ public class GameSocketTests : IDisposable
     {
         byte[] key = Enumerable.Range(1, 32).Select(i => (byte)i).ToArray();
         server.Key = key;
-        net.SetAESKey(key);
+        lua.DoString("RalraTo.LuaHelper.GetNetManager():SetAESKey(string.char(" + string.Join(",", key) + "))");
         net.SendConnectPlayerServer();
         Assert.True(NetWait.Until(() => Ids().Count == 1));
         Assert.Equal(Protocal.ConnectPlayerServer, Ids()[0]);
