@@ -1,6 +1,7 @@
 using UnityEngine;
 using LuaInterface;
 using RalraTo.Manager;
+using RalraTo.UI;
 
 namespace RalraTo
 {
@@ -30,7 +31,8 @@ namespace RalraTo
         }
 
         /// <summary>
-        /// Runs the entry script Main.lua and its Main(), when the code cache holds it.
+        /// Runs the entry script Main.lua and its Main(), when the code cache holds it; then the
+        /// interface messages kept for Lua reach it, and the update panel closes.
         /// </summary>
         public void StartMain()
         {
@@ -42,6 +44,8 @@ namespace RalraTo
             }
             lua.DoFile("Main.lua");
             CallFunction("Main");
+            AppFacade.Instance.GetManager<InterfaceManager>(ManagerName.Interface).OnLuaStarted();
+            UIManager.Close<UIUpdating>();
         }
 
         /// <summary>

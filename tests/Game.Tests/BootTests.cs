@@ -34,6 +34,8 @@ public class BootTests
         Assert.StartsWith(GameFixture.DataRoot, AppConst.RESOURCES_DATA_BUNDLE_PATH);
         Assert.EndsWith("/sidamingbu/ab/", AppConst.RESOURCES_DATA_BUNDLE_PATH);
         Assert.Equal(AppConst.GameFrameRate, Application.targetFrameRate);
+        // SET_BLOOM, sent before Main.lua has run, reaches its handler first once Main() has run.
+        Assert.Equal("SET_BLOOM=true", TestBundles.Lua.GetTable("BootMessages").ToArray()[0]);
     }
 
     [Fact]

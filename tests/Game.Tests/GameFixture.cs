@@ -22,6 +22,9 @@ public class GameFixture : IDisposable
             Directory.CreateDirectory(Path.GetDirectoryName(to));
             File.Copy(file, to);
         }
+        // The user's Main.lua: its handler keeps every interface message that reaches it.
+        TestBundles.Write(Path.Combine(DataRoot, "persistent/sidamingbu/ab/luacode.ab"), "Main.lua",
+            "BootMessages = {} InterfaceManager = {} function InterfaceManager.OnMessage(name, body) table.insert(BootMessages, name .. '=' .. tostring(body)) end function Main() end");
         PlayerPrefs.SetInt("SETTING_AUTO_RENDER", 0);
         PlayerPrefs.SetInt("SETTING_BLOOM", 1);
         PlayerPrefs.SetInt("SettingInterfereOtherSkillEffect", 1);

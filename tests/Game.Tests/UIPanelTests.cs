@@ -13,22 +13,19 @@ using static TestBundles;
 public class UIPanelTests
 {
     [Fact]
-    public void TheStartShowsTheUpdatePanelAndRunsLuaMainFromTheCodeBundle()
+    public void TheStartShowsTheUpdatePanelAndRunsLuaMainFromTheCodeBundleThenClosesThePanel()
     {
         string luacode = AppConst.RESOURCES_DATA_BUNDLE_PATH + "luacode.ab";
         byte[] shipped = File.ReadAllBytes(luacode);
         var preView = new GameObject("UI_Root_Pre");
         preView.AddComponent<PreHotView>();
+        GameManager start = AppFacade.Instance.GetManager<GameManager>(ManagerName.Game);
         try
         {
+            // Code bundles without Main.lua: the start ends at the update panel.
+            Write("luacode.ab", "Common/define.lua", "StartTestDefine = 'defined'");
+            start.SendMessage("Start");
             Until(() => UIManager.Get<UIUpdating>()?.gameObject != null);
-            Write("luacode.ab", "Main.lua", "require 'Common.define' function Main() StartTestRan = StartTestDefine end",
-                "Common/define.lua", "StartTestDefine = 'defined'");
-            UIManager.Close<UIUpdating>();
-            AppFacade.Instance.GetManager<GameManager>(ManagerName.Game).SendMessage("Start");
-            Until(() => Lua["StartTestRan"] != null);
-            Assert.Equal("defined", Lua["StartTestRan"]);
-
             Transform panel = UIManager.Get<UIUpdating>().gameObject.transform;
             Assert.Same(Assets.UITopRoot, panel.parent);
             Assert.Equal(772.7f, ((RectTransform)panel.Find("go_loading_progress_bar/tran_progress")).sizeDelta.x);
@@ -36,6 +33,15 @@ public class UIPanelTests
             Assert.True(panel.Find("firstLogin").gameObject.activeSelf);
             GameFixture.Frames(1);
             Assert.True(preView == null);
+
+            Write("luacode.ab", "Main.lua", "require 'Common.define' function Main() StartTestRan = StartTestDefine end",
+                "Common/define.lua", "StartTestDefine = 'defined'");
+            start.SendMessage("Start");
+            Until(() => Lua["StartTestRan"] != null);
+            Assert.Equal("defined", Lua["StartTestRan"]);
+            Assert.Null(UIManager.Get<UIUpdating>());
+            GameFixture.Frames(1);
+            Assert.True(panel == null);
         }
         finally
         {
