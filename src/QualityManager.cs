@@ -109,7 +109,10 @@ public class QualityManager
 
     public void SetSceneSoundVisible(bool visible)
     {
-
+        if (SceneAudioManager.Instance)
+        {
+            SceneAudioManager.Instance.SetActive(visible);
+        }
     }
     public void SetAniamteBlendWeight(int count)
     {

@@ -18,6 +18,7 @@ public class SoundController : MonoBehaviour
         this.audioSource.Play();
         base.transform.position = position;
         this.isBgm = false;
+        this.isPaused = false;
         base.enabled = true;
     }
 
@@ -26,6 +27,7 @@ public class SoundController : MonoBehaviour
         if (this.audioSource != null)
         {
             this.audioSource.Pause();
+            this.isPaused = true;
         }
     }
 
@@ -34,6 +36,7 @@ public class SoundController : MonoBehaviour
         if (this.audioSource != null)
         {
             this.audioSource.UnPause();
+            this.isPaused = false;
         }
     }
 
@@ -74,9 +77,9 @@ public class SoundController : MonoBehaviour
         {
             return;
         }
-        // A finished non-looping clip deactivates this object so it can return to the pool; paused
-        // sources also count as not playing.
-        if (!this.audioSource.isPlaying)
+        // A finished non-looping clip deactivates this object so it can return to the pool; a
+        // paused source waits for Resume or Stop.
+        if (!this.audioSource.isPlaying && !this.isPaused)
         {
             this.audioSource.clip = null;
             base.gameObject.SetActive(false);
@@ -85,6 +88,8 @@ public class SoundController : MonoBehaviour
     }
 
     protected AudioSource audioSource;
+
+    private bool isPaused;
 
     public bool isBgm;
 }

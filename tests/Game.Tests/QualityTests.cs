@@ -66,6 +66,14 @@ public class QualityTests
             Assert.False(effect.activeSelf);
             quality.SetSceneEffectVisible(true);
             Assert.True(effect.activeSelf);
+            quality.SetSceneSoundVisible(false);
+            var sounds = new GameObject("SceneAudio");
+            sounds.transform.SetParent(scene.transform);
+            sounds.AddComponent<SceneAudioManager>();
+            quality.SetSceneSoundVisible(false);
+            Assert.False(sounds.activeSelf);
+            quality.SetSceneSoundVisible(true);
+            Assert.True(sounds.activeSelf);
             quality.SetAniamteBlendWeight(3);
             Assert.Equal(BlendWeights.TwoBones, QualitySettings.blendWeights);
             quality.SetAniamteBlendWeight(4);
@@ -79,6 +87,7 @@ public class QualityTests
             RenderSettings.fog = fog;
             assets.WaitForFrameCount = wait;
             PlayerPrefs.DeleteKey("SETTING_SHOW_WEATHER");
+            SceneAudioManager.Instance = null;
             GameObject.Destroy(scene);
             Frames(1);
         }

@@ -20,7 +20,9 @@ public class SoundTests
             Assert.Equal(0.5f, go.GetComponent<AudioSource>().volume);
             Frames(15);
             sound.Pause();
+            Frames(10);
             Assert.False(sound.isPlaying());
+            Assert.True(go.activeSelf);
             sound.Resume();
             Frames(1);
             Assert.True(sound.isPlaying());
