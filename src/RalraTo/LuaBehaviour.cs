@@ -69,7 +69,7 @@ namespace RalraTo
 
         /// <summary>
         /// One scroll function per behaviour: every listener on the ScrollRect is removed and the
-        /// shared field is replaced, so binding a second ScrollRect redirects the first one's
+        /// shared field is disposed and replaced, so binding a second ScrollRect redirects the first one's
         /// events to the new function.
         /// </summary>
         public void SetScrollValueChangeEvent(UnityEngine.GameObject scrollObj, LuaFunction luafunc)
@@ -82,13 +82,17 @@ namespace RalraTo
             if (scrollV != null)
             {
                 scrollV.onValueChanged.RemoveAllListeners();
+                if (luafuncOnScrollValueChange != null)
+                {
+                    luafuncOnScrollValueChange.Dispose();
+                }
                 luafuncOnScrollValueChange = luafunc;
                 scrollV.onValueChanged.AddListener(OnScrollValueChange);
             }
         }
         /// <summary>
         /// Same single-slot rule as scrolling: all InputField listeners go, and the stored function
-        /// is overwritten.
+        /// is disposed and replaced.
         /// </summary>
         public void SetInputTextChangeEvent(UnityEngine.GameObject inputObj, LuaFunction luafunc)
         {
@@ -102,7 +106,7 @@ namespace RalraTo
                 inputText.onValueChanged.RemoveAllListeners();
                 if (luaInputTextChange != null)
                 {
-                    luaInputTextChange = null;
+                    luaInputTextChange.Dispose();
                 }
                 luaInputTextChange = luafunc;
                 inputText.onValueChanged.AddListener(OnInputTextChanged);
@@ -259,12 +263,11 @@ namespace RalraTo
         public void ClearAllSubClick()
         {
             // Keys stay in the dictionary and only the lists are emptied, because removing during
-            // foreach would throw. Destroyed objects fail Unity's bool check and are skipped.
+            // foreach would throw. Destroyed objects fail Unity's bool check: their functions are
+            // disposed, their listeners are gone with them.
             foreach (GameObject btnobj in dicSubBtnEvent.Keys)
             {
-                if(!btnobj)
-                    continue;
-                Button btn = btnobj.GetComponent<Button>();
+                Button btn = btnobj ? btnobj.GetComponent<Button>() : null;
                 List<LuaFunction> listBtn = dicSubBtnEvent[btnobj];
                 for (int i = 0; i < listBtn.Count; i++)
                 {
@@ -275,7 +278,8 @@ namespace RalraTo
                     }
 
                 }
-                btn.onClick.RemoveAllListeners();
+                if (btn)
+                    btn.onClick.RemoveAllListeners();
                 listBtn.Clear();
             }
         }
@@ -285,12 +289,10 @@ namespace RalraTo
         public void ClearClick()
         {
             int count = 0;
-            // Same pattern as ClearAllSubClick: lists emptied, keys kept, destroyed buttons
-            // skipped.
+            // Same pattern as ClearAllSubClick: lists emptied, keys kept, destroyed buttons'
+            // functions disposed too.
             foreach (GameObject btn in dicButtons.Keys)
             {
-                if(!btn)
-                    continue;
                 List<LuaFunction> listBtn = dicButtons[btn];
                 count = listBtn.Count;
                 for (int i = 0; i < count; i++)
@@ -303,6 +305,9 @@ namespace RalraTo
                     Button but = btn.GetComponent<Button>();
                     if(null != but)
                         but.onClick.RemoveAllListeners();
+                    GUI_EventTriggrListener lister_ = btn.GetComponent<GUI_EventTriggrListener>();
+                    if(null != lister_)
+                        lister_.OnPointDownDelegate = lister_.OnPointUpDelegate = null;
                 }
                     
                 listBtn.Clear();
@@ -326,7 +331,9 @@ namespace RalraTo
         /// </summary>
         protected void OnDestroy()
         {
+            if (luafuncOnScrollValueChange != null) luafuncOnScrollValueChange.Dispose();
             luafuncOnScrollValueChange = null;
+            if (luaInputTextChange != null) luaInputTextChange.Dispose();
             luaInputTextChange = null;
             ClearClick();
             ClearAllSubClick();

@@ -62,6 +62,7 @@ public class LuaUiEventTests
                 Fn("function(b, sub) b:ClearClick() b:ClearSubClick(sub) end").Call(b, sub.gameObject);
                 btn.onClick.Invoke();
                 sub.onClick.Invoke();
+                Send<IPointerDownHandler>(press, h => h.OnPointerDown(null));
                 Assert.Equal("", Got());
             }
             finally
