@@ -30,7 +30,7 @@ public class  Message
         m_type = null;
     }
 
-    public string ToString()
+    public override string ToString()
     {
         string msg = "Notification Name: " + Name;
         msg += "\nBody:" + ((Body == null) ? "null" : Body.ToString());

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using XGSDKMiniJSON;
 
@@ -17,12 +18,11 @@ public class MessageCallback : MonoBehaviour
 	
 	public static void CreateSDKManager(){
 		Debug.Log ("CreateMessageSDKManager start");
-	    // Reuses the existing object, but every call still adds another MessageCallback component
-	    // to it.
+	    // Reuses the existing object; its one MessageCallback component is added with it.
 	    if(null == obj) {
 	        obj = new GameObject("MessageCallback");
+	        obj.AddComponent<MessageCallback>();
 	    }
-	    obj.AddComponent<MessageCallback>();
 	    // Keeps the object alive across scene loads, so messages still reach it after a scene
 	    // change.
 	    DontDestroyOnLoad(obj);
@@ -39,7 +39,7 @@ public class MessageCallback : MonoBehaviour
           string text= dict["text"] as string;
           string custom = dict["custom"] as string;  
 
-            Dictionary<string,string> extra = dict["extra"] as Dictionary<string,string>; 
+            Dictionary<string,string> extra = (dict["extra"] as Dictionary<string,object>)?.ToDictionary(kv => kv.Key, kv => System.Convert.ToString(kv.Value)); 
 
           Debug.Log ("title : " + title + ", text : " + text + ", custom : " +custom + ", extra : "+extra );   
           doOnReceiveCustomMesage (title, text, custom, extra);

@@ -22,10 +22,10 @@ public class instance:MonoBehaviour
 		private static void callSdkApi(string apiName, params object[] args) {
 			Debug.Log("callSdkApi is ----------- "+apiName +",class name:" + SDK_JAVA_CLASS);
 
-			// The Java class handle is disposed after each call, and the instance is fetched again
-			// every time.
+			// The Java class handle and the instance are disposed after each call, and the instance
+			// is fetched again every time.
 			using (AndroidJavaClass xg = new AndroidJavaClass(SDK_JAVA_CLASS)){
-				AndroidJavaObject xgunity3d = xg.CallStatic<AndroidJavaObject>("getInstance");
+				using AndroidJavaObject xgunity3d = xg.CallStatic<AndroidJavaObject>("getInstance");
 				xgunity3d.Call(apiName, args);
 			}
 		}
@@ -40,7 +40,7 @@ public class instance:MonoBehaviour
 			Debug.Log("callback is ----------- "+apiName);
 
 			using (AndroidJavaClass xg = new AndroidJavaClass(SDK_JAVA_CLASS)){
-				AndroidJavaObject xgunity3d = xg.CallStatic<AndroidJavaObject>("getInstance");
+				using AndroidJavaObject xgunity3d = xg.CallStatic<AndroidJavaObject>("getInstance");
 				// 注：此处修改为接收返回值
 				ret = xgunity3d.Call<string>(apiName, args);
 			
