@@ -212,7 +212,7 @@ namespace RalraTo.SDK
             // have five digits. The result is 14 + 5 + 5 = 24 characters.
             int num = rand.Next(10000, 99999);
             int num2 = rand.Next(10000, 99999);
-            return string.Format("{0}{1}{2}", date.ToString("yyyyMMddhhmmss"), num, num2);
+            return string.Format("{0}{1}{2}", date.ToString("yyyyMMddHHmmss"), num, num2);
         }
 
         public void GeneratorTalkingDataOrderID()
@@ -550,7 +550,7 @@ namespace RalraTo.SDK
         public void TranslatingVoiceToText(string recordPath)
         {
             Debug.Log("开始识别语音文字");
-            recordPath = string.Format("{0}/{1}.amr", Application.persistentDataPath, "test");
+            if (string.IsNullOrEmpty(recordPath)) recordPath = string.Format("{0}/{1}.amr", Application.persistentDataPath, "test");
             MonoSingleton<YunVaImSDK>.instance.SpeechStartRequest(recordPath, string.Empty, (ImSpeechStopResp data3) =>
             {
                 if (data3.result == 0)
@@ -567,7 +567,7 @@ namespace RalraTo.SDK
         public void TranslatingVoiceToText(string recordPath, string ext, Action<ImSpeechStopResp> data3)
         {
             Debug.Log("开始识别语音文字");
-            recordPath = string.Format("{0}/{1}.amr", Application.persistentDataPath, "test");
+            if (string.IsNullOrEmpty(recordPath)) recordPath = string.Format("{0}/{1}.amr", Application.persistentDataPath, "test");
             MonoSingleton<YunVaImSDK>.instance.SpeechStartRequest(recordPath, ext, data3, 0, string.Empty);
         }
 
