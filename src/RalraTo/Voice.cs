@@ -95,7 +95,8 @@ namespace RalraTo
 					else
 					{
 
-						func.Call(new object[] {-2, string.Empty, recordTime });
+						if (func != null)
+							func.Call(new object[] {-2, string.Empty, recordTime });
 						Util.LogError("停止录音返回失败:" + data.strfilepath + "  ext:" + data.ext + "  result :" + data.result + "  data.msg:" + data.msg);
 
 					}
@@ -125,7 +126,7 @@ namespace RalraTo
 
             /// <summary>
             /// func receives (url, status). "1" means the download finished and playback is
-            /// starting, "2" means playback finished, and "0" means playback failed.
+            /// starting, "2" means playback finished, and "0" means the download or playback failed.
             /// </summary>
             public static void PlayVoiceRecord(string url, LuaFunction func)
             {
@@ -148,7 +149,8 @@ namespace RalraTo
                                                 delegate (ImDownLoadFileResp data4) {
                                                     if (data4.result == 0)
                                                     {
-                                                        func.Call(new object[] { url, "1" });
+                                                        if (func != null)
+                                                            func.Call(new object[] { url, "1" });
 
                                                         Action<YunvaIM.ImRecordFinishPlayResp> callBack = delegate (ImRecordFinishPlayResp data) {
                                                           if (data.result == 0)
@@ -176,6 +178,8 @@ namespace RalraTo
                                                     else
                                                     {
                                                         Debug.Log("下载失败");
+                                                        if (func != null)
+                                                            func.Call(new object[] { url, "0" });
                                                     }
                                                 });
             }
