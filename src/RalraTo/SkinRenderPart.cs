@@ -79,7 +79,9 @@ namespace RalraTo
 				m_iSkinMeshCount = m_lstSkinMesh.Length;
 
 				// These three arrays line up with m_lstSkinMesh by index. A slot stays null when
-				// that renderer has no shared material.
+				// that renderer has no shared material. A renderer that already holds this part's
+				// copy keeps it and its original.
+				Material[] oldMats = m_lstSkinMats, oldOrigins = m_lstSkinOriginMats;
 				m_lstSkinMats = new Material[m_iSkinMeshCount];
 				m_lstSkinOriginMats = new Material[m_iSkinMeshCount];
 
@@ -87,8 +89,9 @@ namespace RalraTo
 				{
 					if (null != m_lstSkinMesh [i].sharedMaterial) 
 					{
-						m_lstSkinMats [i] = new Material (m_lstSkinMesh [i].sharedMaterial);
-						m_lstSkinOriginMats[i] = m_lstSkinMesh[i].sharedMaterial;
+						int old = null == oldMats ? -1 : Array.IndexOf (oldMats, m_lstSkinMesh [i].sharedMaterial);
+						m_lstSkinMats [i] = old < 0 ? new Material (m_lstSkinMesh [i].sharedMaterial) : oldMats [old];
+						m_lstSkinOriginMats[i] = old < 0 ? m_lstSkinMesh[i].sharedMaterial : oldOrigins [old];
                         m_lstSkinMesh [i].material = m_lstSkinMats [i];
                         // The shader is swapped only when the copy is not already on the target
                         // shader. MainPlayer always forces its shader.
@@ -135,6 +138,7 @@ namespace RalraTo
                 }
                 if (count > 0)
                 {
+                    Material[] oldMats = m_lstMeshMats, oldOrigins = m_lstMeshOriginMats;
                     m_lstMesh = new MeshRenderer[count];
                     m_lstMeshOriginMats = new Material[count];
                     m_lstMeshMats = new Material[count];
@@ -144,8 +148,9 @@ namespace RalraTo
                     {
                         if (shouldChangeShader(Mesh[i]))
                         {
-                            m_lstMeshMats[j] = new Material(Mesh[i].sharedMaterial);
-                            m_lstMeshOriginMats[j] = Mesh[i].sharedMaterial;
+                            int old = null == oldMats ? -1 : Array.IndexOf(oldMats, Mesh[i].sharedMaterial);
+                            m_lstMeshMats[j] = old < 0 ? new Material(Mesh[i].sharedMaterial) : oldMats[old];
+                            m_lstMeshOriginMats[j] = old < 0 ? Mesh[i].sharedMaterial : oldOrigins[old];
                             Mesh[i].material = m_lstMeshMats[j];
                             m_lstMesh[j] = Mesh[i];
                             if(_enumShaderType == ShaderType.MainPlayer)

@@ -60,6 +60,9 @@ public class RenderPartTests
         GameFixture.Frames(7);
         Assert.Equal(Color.green, copies[0].color);
 
+        // A rebuild keeps each renderer's copy, and removal still puts the originals back.
+        entity.OnMessage(new Message("ENTITY_UPDATE_RENDERER_PART"));
+        Assert.Equal(copies, skins.Select(s => s.sharedMaterial));
         entity.RemovePart(PartName.SkinRender);
         Assert.Equal(originals, skins.Select(s => s.sharedMaterial));
         GameFixture.Frames(1);
