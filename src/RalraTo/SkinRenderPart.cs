@@ -545,7 +545,8 @@ namespace RalraTo
 			                   (obj,errormsg) => {
 				var go = obj as GameObject;
 				_goFakeShadow = (GameObject)go;
-				_goFakeShadow.name = "fake_shadow";
+				// The name that shouldChangeShader and GhostPart skip.
+				_goFakeShadow.name = "fakeShadow";
 				_goFakeShadow.transform.parent = m_MyEntity.gameObject.transform;
 				Util.SetLayerRecursively(_goFakeShadow, m_MyEntity.gameObject.layer);
 				_goFakeShadow.transform.localPosition = Vector3.zero;

@@ -112,8 +112,13 @@ public class RenderPartTests
             monster.OnMessage(new Message("ENTITY_SET_RENDER_QUALITY"));
             Assert.Equal(ShaderTool.m_strAlphaCutShaderName, ShaderOf(monsterSkins));
             Assert.False(monsterSkins[0].receiveShadows);
-            for (int i = 0; i < 30 && monster.transform.Find("fake_shadow") == null; i++) GameFixture.Frames(1);
-            Assert.Equal(monster.gameObject.layer, monster.transform.Find("fake_shadow").gameObject.layer);
+            for (int i = 0; i < 30 && monster.transform.Find("fakeShadow") == null; i++) GameFixture.Frames(1);
+            Assert.Equal(monster.gameObject.layer, monster.transform.Find("fakeShadow").gameObject.layer);
+            // A rebuild leaves the loaded shadow its own material.
+            MeshRenderer shadow = monster.transform.Find("fakeShadow").GetComponent<MeshRenderer>();
+            Material shadowMaterial = shadow.sharedMaterial = new Material(UnityEngine.Shader.Find("Legacy/Diffuse"));
+            monster.OnMessage(new Message("ENTITY_UPDATE_RENDERER_PART"));
+            Assert.Same(shadowMaterial, shadow.sharedMaterial);
             AppConst.RenderQuality = 2;
             monster.OnMessage(new Message("ENTITY_SET_RENDER_QUALITY"));
             Assert.Equal(ShaderTool.m_strSimpleRimShader, ShaderOf(monsterSkins));
