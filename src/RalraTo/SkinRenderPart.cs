@@ -126,6 +126,8 @@ namespace RalraTo
 		void UpdateWeaponRendererPart ()
 		{
             MeshRenderer[]  Mesh = m_MyEntity.gameObject.GetComponentsInChildren<MeshRenderer> (true);
+            // A rebuild that finds no weapon renderer drops the old list.
+            m_lstMesh = null;
             if (null != Mesh && Mesh.Length > 0)
             {
                 int count = 0;

@@ -131,6 +131,13 @@ public class RenderPartTests
             AppConst.RenderQuality = 1;
             SceneMgr.Instance.UpdateQuality();
             Assert.Equal("Terrain/SixLayers", ShaderOf(terrain));
+
+            // With its only weapon gone the monster's part still plays its effects.
+            Object.Destroy(weapon.gameObject);
+            GameFixture.Frames(1);
+            monster.OnMessage(new Message("ENTITY_BEING_HIT"));
+            GameFixture.Frames(7);
+            Assert.Equal(Color.green, monsterSkins[0].sharedMaterial.color);
         }
         finally
         {
