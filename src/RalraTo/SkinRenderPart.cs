@@ -410,7 +410,7 @@ namespace RalraTo
 							return ;
 						for (int i = 0; i < m_lstSkinMats.Length;i++) 
 						{
-							if(m_lstSkinMats [i].shader.name != m_strAlphaCutShaderName)
+							if(m_lstSkinMats [i] != null && m_lstSkinMats [i].shader.name != m_strAlphaCutShaderName)
 								m_lstSkinMats [i].shader = ShaderTool.AlphaTest;
 						}
 					}
@@ -440,7 +440,8 @@ namespace RalraTo
 					if (_enumShaderType == ShaderType.AlphaTest) {
 						if (m_lstSkinMats != null) {
 							for (int i = 0; i < m_lstSkinMats.Length; i++) {
-								m_lstSkinMats [i].shader = ShaderTool.AlphaTest;
+								if (m_lstSkinMats [i] != null)
+									m_lstSkinMats [i].shader = ShaderTool.AlphaTest;
 							}
 						}
 						if (_goFakeShadow == null && m_MyEntity.gameObject.activeInHierarchy && !m_MyEntity.IsColletion()) {
@@ -451,7 +452,7 @@ namespace RalraTo
 							for (int i = 0; i < m_lstSkinMats.Length; i++) {
 								// sharedMaterial is now the per-entity copy, so copies already on
 								// the diffuse alpha-cut shader keep it.
-								if (m_lstSkinMesh[i].sharedMaterial.shader.name != m_strDiffuseAlphaCutShaderName) {
+								if (m_lstSkinMats [i] != null && m_lstSkinMesh[i].sharedMaterial.shader.name != m_strDiffuseAlphaCutShaderName) {
 									m_lstSkinMats [i].shader = ShaderTool.SimpleRimAlphaTest;
 								}
 							}

@@ -79,6 +79,7 @@ public class RenderPartTests
         var main = Entity<MainPlayerController>(out var mainSkins, out _);
         var monster = Entity<MonsterController>(out var monsterSkins, out _);
         MeshRenderer weapon = Add<MeshRenderer>(monster, "sword"), ignored = Add<MeshRenderer>(monster, "ignore_trail");
+        new GameObject("cape").AddComponent<SkinnedMeshRenderer>().transform.SetParent(monster.transform);
         Material ignoredMaterial = ignored.sharedMaterial;
         other.OnMessage(new Message("ENTITY_ADD_RENDER_PART"));
         main.OnMessage(new Message("ENTITY_ADD_RENDER_PART"));
