@@ -117,6 +117,13 @@ namespace RalraTo
 					}
                 }
             }
+            else
+            {
+                // No skinned renderer: the list is null, so the part's removal and the retry in
+                // OnUpdate see it.
+                m_lstSkinMesh = null;
+                m_iSkinMeshCount = 0;
+            }
         }
 
 		/// <summary>
