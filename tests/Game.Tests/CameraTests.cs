@@ -87,7 +87,12 @@ public class CameraTests : IDisposable
             cg.StartShake("0.5", 0.3f, type, EasingCurves.EaseType.easeInOutSine);
             GameFixture.Frames(2);
             Assert.True((cg.transform.position - Place).magnitude > 0.001f, type.ToString());
-            GameFixture.Frames(9);
+            // The shake swings round its start within its magnitude and never drifts off.
+            for (int i = 0; i < 9; i++)
+            {
+                GameFixture.Frames(1);
+                Assert.True((cg.transform.position - Place).magnitude <= 0.5001f, type + " frame " + i);
+            }
             Near(Place, cg.transform.position);
         }
         Assert.Equal(6.0, Lua["cgShakeOver"]);

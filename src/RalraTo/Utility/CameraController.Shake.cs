@@ -108,10 +108,6 @@ namespace RalraTo.Utility
 
 		public override bool onUpdate(Transform target)
 		{
-			// The source position is taken from the target every frame, so the next offset is
-			// added to last frame's shaken position.
-			m_vecSrcPosition = target.position;
-
 			if (m_bStart == false)
 				return false;
 
@@ -120,15 +116,15 @@ namespace RalraTo.Utility
 
 			m_fDuration -= Time.deltaTime;
 
-			// When time runs out, the target stays where it is and no further offset is added.
+			// When time runs out, the target goes back to the position the shake started at.
 			if (m_fDuration < 0)
             {
 				target.position = m_vecSrcPosition;  
 				m_bDone = true;
 				return true;
 			}
-			// The offset is a random point inside a sphere whose radius is the magnitude, picked
-			// again every frame.
+			// The offset from the start position is a random point inside a sphere whose radius is
+			// the magnitude, picked again every frame.
 			target.position = m_vecSrcPosition + (Random.insideUnitSphere * m_fMagnitude);
 			return false;
         }
@@ -211,27 +207,6 @@ namespace RalraTo.Utility
 		
 		public override bool onUpdate(Transform target)
 		{
-            // The endpoints are rebuilt every frame from the target's current position, so the
-            // swing follows a moving camera instead of fixed world points.
-            m_vecFromPos = target.position;
-            m_vecSrc = m_vecFromPos;
-
-            if (type == ShakeType.Forward)
-            {
-                m_vecToPos = m_vecFromPos + m_fMagnitude * Vector3.back;
-            }
-            else if (type == ShakeType.ZoomInOut)
-            {
-                Vector3 dir = (follower.position - m_vecFromPos).normalized;
-                m_vecToPos = m_vecFromPos + m_fMagnitude * dir;
-            }
-            else if (type == ShakeType.ZoomOutIn)
-            {
-                Vector3 dir = (follower.position - m_vecFromPos).normalized;
-                dir = -dir;
-                m_vecToPos = m_vecFromPos + m_fMagnitude * dir;
-            }
-
             if (m_bStart==false)
 				return false;
 			
@@ -344,30 +319,6 @@ namespace RalraTo.Utility
 		
 		public override bool onUpdate(Transform target)
 		{
-			// The three points and m_irunTag are recomputed every frame from the target's live
-			// axes. Because m_irunTag is reset to 0 here, the stage checks below see 0 on every
-			// frame.
-			m_vecFromPos = target.position;
-			
-			//按类型设置3个点
-			if (type == ShakeType.Horizontal)
-			{
-				m_vecPos1 = m_vecFromPos + m_fMagnitude * target.right;
-				m_vecPos2 = m_vecFromPos + m_fMagnitude * (-target.right);
-				m_vecPos3 = m_vecFromPos;
-
-				m_irunTag = 0;
-			}
-			else if (type == ShakeType.Vertical)
-			{
-				m_vecPos1 = m_vecFromPos + m_fMagnitude * target.up;
-				m_vecPos2 = m_vecFromPos + m_fMagnitude * (-target.up);
-
-				m_vecPos3 = m_vecFromPos;
-				m_irunTag = 0;
-			}
-
-
 			if (m_bStart == false)
 				return false;
 
