@@ -385,13 +385,17 @@ namespace RalraTo
 					string tmpStr = (string)message.Body;
 					
 					string [] tmpArr = tmpStr.Split(new char[]{'|'});
-					// The body is "flag|duration": only a flag of "1" turns easing on, and any
-					// shorter body turns it off.
+					// The body is "flag|duration": a flag of "1" turns easing on, and any other
+					// flag or a shorter body turns it off.
 					if(tmpArr.Length >= 2)
 					{
 						if(tmpArr[0] == "1")
 						{
 							useDelay = true;
+						}
+						else
+						{
+							useDelay = false;
 						}
 	
 	

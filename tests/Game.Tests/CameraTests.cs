@@ -68,6 +68,11 @@ public class CameraTests : IDisposable
         Assert.InRange((target.position + offset - cg.transform.position).x, 8.8f, 9f);
         GameFixture.Frames(80);
         Near(target.position + offset, cg.transform.position, 0.01f);
+        // Any other flag turns the delay off again: the camera keeps up at once.
+        cg.OnMessage(new Message("CAMERA_SET_USE_DELAY", "0|0.3"));
+        target.position += new Vector3(10, 0, 0);
+        GameFixture.Frames(1);
+        Near(target.position + offset, cg.transform.position);
 
         Lua.DoString("cgTicks = 0 function CgTick() cgTicks = cgTicks + 1 end");
         var mgr = new GameObject("CgCtrollerMgr").AddComponent<CgCtrollerMgr>();
