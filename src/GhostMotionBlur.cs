@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Leaves fading afterimages of this renderer's mesh, drawn from pooled ghost objects.
@@ -259,11 +260,11 @@ public class GhostMotionBlur : MonoBehaviour
         }
         string[] param = timeParam.Split(',');
         // float.Parse throws on an empty or malformed first field.
-        float waitTime = float.Parse(param[0]);
+        float waitTime = float.Parse(param[0], CultureInfo.InvariantCulture);
         float fadeTime = waitTime;
         if(param.Length > 1)
         {
-            fadeTime = float.Parse(param[1]);
+            fadeTime = float.Parse(param[1], CultureInfo.InvariantCulture);
         }
         active.SetMaterial(GhostMotionBlur.ghostMat[career-1]);
         active.Spawn(vel, waitTime, fadeTime, col);

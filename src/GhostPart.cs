@@ -1,6 +1,7 @@
 using UnityEngine;
 using RalraTo;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Entity part that puts a GhostMotionBlur on each eligible mesh renderer and spawns ghosts on
@@ -116,16 +117,16 @@ public class GhostPart : Part
         string[] gps = str.Split(',');
         // Missing or unparsable parts become 0; empty input gives Vector3.zero.
         float x = 0.0f;
-        float.TryParse(gps[0], out x);
+        float.TryParse(gps[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x);
         float y = 0.0f;
         if(gps.Length > 1)
         {
-            float.TryParse(gps[1], out y);
+            float.TryParse(gps[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
         }
         float z = 0.0f;
         if(gps.Length > 2)
         {
-            float.TryParse(gps[2], out z);
+            float.TryParse(gps[2], NumberStyles.Float, CultureInfo.InvariantCulture, out z);
         }
         return new Vector3(x, y, z);
     }
@@ -139,13 +140,13 @@ public class GhostPart : Part
         }
         string[] gps = str.Split(',');
         float r = 0.0f;
-        float.TryParse(gps[0], out r);
+        float.TryParse(gps[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r);
         float g = 0.0f;
-        float.TryParse(gps[1], out g);
+        float.TryParse(gps[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g);
         float b = 0.0f;
-        float.TryParse(gps[2], out b);
+        float.TryParse(gps[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b);
         float a = 0.0f;
-        float.TryParse(gps[3], out a);
+        float.TryParse(gps[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a);
 
         col = new Color(r, g, b, a);
         return col;

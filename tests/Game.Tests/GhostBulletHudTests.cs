@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using RalraTo;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,9 +39,23 @@ public class GhostBulletHudTests
         Assert.False(ghost.gameObject.activeSelf);
         Assert.Same(ghost, Assert.Single(blur.m_oDeadGhosts));
 
-        entity.OnMessage(new Message("ENTITY_CREATE_GHOST", action));
+        // Under a comma-decimal culture the dotted times and colour read the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            entity.OnMessage(new Message("ENTITY_CREATE_GHOST", action));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Same(ghost, Assert.Single(blur.m_oActiveGhosts));
         Assert.True(ghost.gameObject.activeSelf);
+        GameFixture.Frames(6);
+        Assert.InRange(ghost.GetComponent<MeshRenderer>().sharedMaterial.color.a, 0.2f, 0.5f);
+        GameFixture.Frames(5);
+        Assert.False(ghost.gameObject.activeSelf);
         CleanUp(Entities.MainPlayer, entity.gameObject, ghost.gameObject);
     }
 
