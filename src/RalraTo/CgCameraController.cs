@@ -1,6 +1,7 @@
 using UnityEngine;
 using RalraTo.Utility;
 using LuaInterface;
+using System.Globalization;
 namespace RalraTo
 {
 	/************************功能相关说明*****************************
@@ -309,21 +310,21 @@ namespace RalraTo
 
                         if (args != null && args.Length >= 4)
                         {
-                            float _distance = float.Parse(args[0])//相机距离
-                            ,_vertical = float.Parse(args[1])//相机俯视角度
-                            ,_horizonal = float.Parse(args[2]); //相机的水平角度
+                            float _distance = float.Parse(args[0], CultureInfo.InvariantCulture)//相机距离
+                            ,_vertical = float.Parse(args[1], CultureInfo.InvariantCulture)//相机俯视角度
+                            ,_horizonal = float.Parse(args[2], CultureInfo.InvariantCulture); //相机的水平角度
                             Vector3 _offset = Vector3.zero;//<相机朝向跟随物体的偏移
                             if (args.Length > 4)
                             {
-                                _offset.x = float.Parse(args[3]);
-                                _offset.y = float.Parse(args[4]);
-                                _offset.z = float.Parse(args[5]);
+                                _offset.x = float.Parse(args[3], CultureInfo.InvariantCulture);
+                                _offset.y = float.Parse(args[4], CultureInfo.InvariantCulture);
+                                _offset.z = float.Parse(args[5], CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                _offset.y = float.Parse(args[3]);
+                                _offset.y = float.Parse(args[3], CultureInfo.InvariantCulture);
                             }
-                            float _time = float.Parse(args[3]);
+                            float _time = float.Parse(args[3], CultureInfo.InvariantCulture);
                             SetCameraConfig(_distance,_vertical,_horizonal, _offset);
                         }
 
@@ -351,7 +352,7 @@ namespace RalraTo
 					string _temp = string.Format("{0}|{1}|{2}",arrs[0],arrs[1],arrs[2]);
 					
 					
-					float _time = float.Parse(arrs[3]);
+					float _time = float.Parse(arrs[3], CultureInfo.InvariantCulture);
 					
 					StartShake(_temp,_time,ShakeType.ChangeValue,EasingCurves.EaseType.linear);
 				}
@@ -368,7 +369,7 @@ namespace RalraTo
 					string _temp = string.Format("{0}|{1}|{2}|{3}|{4}|{5}",arrs[0],arrs[1],arrs[2],arrs[3],arrs[4],arrs[5]);
 
 					
-					float _time = float.Parse(arrs[6]);
+					float _time = float.Parse(arrs[6], CultureInfo.InvariantCulture);
 
 
 					int params_type = 0;
@@ -399,7 +400,7 @@ namespace RalraTo
 						}
 	
 	
-						_duration = float.Parse(tmpArr[1]);
+						_duration = float.Parse(tmpArr[1], CultureInfo.InvariantCulture);
 						if(easingMethod == null)
 						{
 							easingMethod = m_easingCurves.GetEasingFunction(_method);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace RalraTo.Utility
 {
@@ -15,8 +16,8 @@ namespace RalraTo.Utility
 			type = _type;
 			m_fDuration = _duration;
 			// The magnitude arrives as text. float.Parse throws on a non-numeric string and
-			// follows the current culture's decimal separator.
-			m_fMagnitude = float.Parse(_magnitude);
+			// reads a dot as the decimal separator whatever the culture.
+			m_fMagnitude = float.Parse(_magnitude, CultureInfo.InvariantCulture);
 			easingMethod = m_easingCurves.GetEasingFunction(_method);
 
 			m_bStart = false;

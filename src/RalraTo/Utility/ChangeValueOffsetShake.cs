@@ -1,5 +1,6 @@
 using RalraTo;
 using UnityEngine;
+using System.Globalization;
 
 
 namespace RalraTo.Utility
@@ -33,9 +34,9 @@ namespace RalraTo.Utility
             m_arrayFromValue = new float[3];
 
             string[] values = _magnitude.Split('|');
-            m_arrayToValue[0] = float.Parse(values[0]);
-            m_arrayToValue[1] = float.Parse(values[1]);
-            m_arrayToValue[2] = float.Parse(values[2]);
+            m_arrayToValue[0] = float.Parse(values[0], CultureInfo.InvariantCulture);
+            m_arrayToValue[1] = float.Parse(values[1], CultureInfo.InvariantCulture);
+            m_arrayToValue[2] = float.Parse(values[2], CultureInfo.InvariantCulture);
         }
         /// <summary>
         /// 计算数值

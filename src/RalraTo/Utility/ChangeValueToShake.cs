@@ -1,5 +1,6 @@
 using RalraTo;
 using UnityEngine;
+using System.Globalization;
 
 
 namespace RalraTo.Utility
@@ -33,14 +34,14 @@ namespace RalraTo.Utility
             m_arrayFromValue = new float[3];
 
             string[] values = _magnitude.Split('|');
-            m_arrayToValue[0] = float.Parse(values[0]);
-            m_arrayToValue[1] = float.Parse(values[1]);
-            m_arrayToValue[2] = float.Parse(values[2]);
+            m_arrayToValue[0] = float.Parse(values[0], CultureInfo.InvariantCulture);
+            m_arrayToValue[1] = float.Parse(values[1], CultureInfo.InvariantCulture);
+            m_arrayToValue[2] = float.Parse(values[2], CultureInfo.InvariantCulture);
 
             horizontal_method = _horizontal_method;
 
             if(values.Length == 6)
-                toOffset = new Vector3(float.Parse(values[3]), float.Parse(values[4]), float.Parse(values[5]));
+                toOffset = new Vector3(float.Parse(values[3], CultureInfo.InvariantCulture), float.Parse(values[4], CultureInfo.InvariantCulture), float.Parse(values[5], CultureInfo.InvariantCulture));
             else
             {
                 toOffset = new Vector3(0, 0.8f, 0);
