@@ -56,7 +56,8 @@ namespace RalraTo
 			if(_bRunning)
 			{
 				_curTime += Time.deltaTime;
-				if(_curTime <= _endTime)
+				// The frame that passes _endTime still writes, at alpha 0, and ends the fade.
+				if(_curTime <= _endTime + Time.deltaTime)
 				{
 					for(int i=0;i<_iMeshMatCount;i++)
 					{
@@ -64,7 +65,7 @@ namespace RalraTo
 						{
 							// Alpha falls linearly from 1 to 0. For example, at 0.5 s it is (2 -
 							// 0.5) / 2 = 0.75.
-							_meshMats[i].SetFloat("_AlphaValue",(_endTime-_curTime)/_endTime);
+							_meshMats[i].SetFloat("_AlphaValue",Mathf.Max(0f,(_endTime-_curTime)/_endTime));
 						}
 					}
 							
@@ -72,14 +73,13 @@ namespace RalraTo
 					{
 						if(_skinMats[i]!=null)
 						{
-							_skinMats[i].SetFloat("_AlphaValue",(_endTime-_curTime)/_endTime);
+							_skinMats[i].SetFloat("_AlphaValue",Mathf.Max(0f,(_endTime-_curTime)/_endTime));
 						}
 					}
+					_bRunning = _curTime <= _endTime;
 				}
 				else
 				{
-					// No alpha is written on the frame that passes _endTime, so the last value set
-					// may stay slightly above zero.
 					_bRunning = false;
 				}
 			}
