@@ -79,6 +79,17 @@ public class AnimateForMaterial : MonoBehaviour
     }
 
     /// <summary>
+    /// The material copy made in Start goes with this object.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (_Mat != null)
+        {
+            Destroy(_Mat);
+        }
+    }
+
+    /// <summary>
     /// Restarts both tracks every time the object is enabled.
     /// </summary>
     void OnEnable()
