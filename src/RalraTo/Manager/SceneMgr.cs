@@ -23,6 +23,7 @@ namespace RalraTo.Manager
 
         private GameObject go_CurTerrain;
         private Material _TerrainOriginMat;
+        private Material _TerrainCopyMat;
 
         public static SceneMgr Instance
         {
@@ -83,8 +84,12 @@ namespace RalraTo.Manager
                     if (render)
                     {
                         // Every other quality assigns a fresh copy of the saved original, undoing
-                        // a swapped shader.
-                        render.sharedMaterial = new Material(_TerrainOriginMat);
+                        // a swapped shader; the copy it replaces, if made here, is destroyed.
+                        if (_TerrainCopyMat != null && render.sharedMaterial == _TerrainCopyMat)
+                        {
+                            UnityEngine.Object.Destroy(_TerrainCopyMat);
+                        }
+                        render.sharedMaterial = _TerrainCopyMat = new Material(_TerrainOriginMat);
                     }
                 }
             }
