@@ -9,7 +9,7 @@ using static TestBundles;
 [Collection("Game")]
 public class AssetBundleTests
 {
-    const string Manifest = "{\"luadata.ab\": [], \"luacode.ab\": [], \"ui/hotupdate.ab\": [], \"ui/messagebox.ab\": [], \"test/hero.ab\": [\"test/dep.ab\"]}";
+    const string Manifest = "{\"luadata.ab\": [], \"luacode.ab\": [], \"ui/hotupdate.ab\": [], \"ui/messagebox.ab\": [], \"test/hero.ab\": [\"test/dep.ab\"], \"test/lost.ab\": [\"test/gone.ab\"]}";
 
     static void ReloadManifest()
     {
@@ -49,6 +49,14 @@ public class AssetBundleTests
             Res.AsyncLoadAssetBundle("test/far", (obj, error) => far = obj as AssetBundle);
             Until(() => far != null);
             Assert.Equal("streamed", far.LoadAsset<TextAsset>("far").text);
+
+            // A dependency that fails to load fails its dependent too, through the callback.
+            Write("test/lost.ab", "Lost.prefab", Prefab("Lost"));
+            string error = null;
+            Res.AsyncLoadAssetBundle("test/lost", (obj, e) => error = e);
+            Until(() => error != null);
+            Assert.Equal("error", error);
+            Assert.False(Res.HasAssetBundle("test/lost"));
         }
         finally
         {

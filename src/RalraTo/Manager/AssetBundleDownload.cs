@@ -156,7 +156,8 @@ namespace RalraTo.Manager
 
         /// <summary>
         /// A dependency counts as ready only once it is registered in bundles; merely being in
-        /// flight is not enough.
+        /// flight is not enough. One neither registered nor in flight failed to load, so the
+        /// dependent is flagged BLoadError and finishes with the error.
         /// </summary>
         public bool CanLoad(AssetBundleDownloadInfo info)
         {
@@ -171,6 +172,10 @@ namespace RalraTo.Manager
                 bundles.TryGetValue(bundlename, out assetbundlename);
                 if (assetbundlename == null)
                 {
+                    if (!m_Downloading.ContainsKey(bundlename))
+                    {
+                        info.BLoadError = true;
+                    }
                     return false;
                 }
             }
