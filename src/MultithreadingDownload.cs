@@ -179,8 +179,12 @@ public class MultithreadingDownload
             catch (Exception e)
             {
                 // Clearing the action here stops the action that threw from running again on the
-                // next pass.
+                // next pass; the pass it raised is counted off, as after an action that returns.
                 act = null;
+                lock (_lockObj)
+                {
+                    workItemNum--;
+                }
                 UnityEngine.Debug.LogError(e);
             }
             finally
@@ -227,13 +231,14 @@ public class MultithreadingDownload
     {
         strError = null;
         long fileLength = 0L;
-        if (File.Exists(fileName))
-        {
-            File.Delete(fileName);
-        }
-        FileStream fs = new FileStream(fileName, FileMode.Create);
+        FileStream fs = null;
         try
         {
+            if (File.Exists(fileName))
+            {
+                File.Delete(fileName);
+            }
+            fs = new FileStream(fileName, FileMode.Create);
             HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(url);
             webRequest.ServicePoint.ConnectionLimit = 512;
             // A value of -1 means no timeout for connecting or reading.
@@ -274,7 +279,7 @@ public class MultithreadingDownload
         }
         catch (Exception e)
         {
-            fs.Close();
+            if (fs != null) fs.Close();
             UnityEngine.Debug.LogError(e);
             strError = e.ToString();
         }

@@ -78,7 +78,7 @@ public class HttpPostAndDownloadTests : IDisposable
     }
 
     [Fact]
-    public void FilesOfDifferentSizesDownloadOnTheWorkerThreadsWithTheSpeedRead()
+    public void FilesOfDifferentSizesDownloadOnTheWorkerThreadsWithTheSpeedReadAndTheWorkersFreeAfterAnActionThrows()
     {
         int[] sizes = { 1, 8192, 70000, 300001 };
         System.Random random = new System.Random(3);
@@ -87,6 +87,7 @@ public class HttpPostAndDownloadTests : IDisposable
         downloader.Run();
         try
         {
+            downloader.PushAction2(() => throw new IOException("download failed"));
             for (int i = 0; i < sizes.Length; i++)
             {
                 byte[] data = new byte[sizes[i]];
@@ -120,10 +121,13 @@ public class HttpPostAndDownloadTests : IDisposable
     }
 
     [Fact]
-    public void AFileMissingOnTheServerFailsWithTheError()
+    public void AFileMissingOnTheServerOrAFolderMissingHereFailsWithTheError()
     {
         string err;
         Assert.False(MultithreadingDownload.DoDownload(null, 0, Url("/missing.bin"), Path.Combine(dest, "missing.bin"), out err));
         Assert.Contains("404", err);
+        File.WriteAllBytes(Path.Combine(root, "f.bin"), new byte[] { 1 });
+        Assert.False(MultithreadingDownload.DoDownload(null, 0, Url("/f.bin"), Path.Combine(dest, "no-such-folder", "f.bin"), out err));
+        Assert.Contains("DirectoryNotFoundException", err);
     }
 }
