@@ -402,10 +402,10 @@ public class SocketClient
     }
 
     /// <summary>
-    /// AES解密，数据缓存
+    /// AES解密
     /// </summary>
     /// <param name="toEncryptArray"></param>
-    /// <returns></returns>
+    /// <returns>the whole plaintext, padding removed, in a new array</returns>
     public byte[] AesDecrypt(byte[] toEncryptArray)
     {
         if (m_decryptTrans == null)
@@ -415,9 +415,7 @@ public class SocketClient
 
         ICryptoTransform ict = m_decryptTrans;
 
-        int block = ict.TransformBlock(toEncryptArray, 0, toEncryptArray.Length, m_AesDecrpyBuff, 0);
-
-        return m_AesDecrpyBuff;
+        return ict.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
     }
 
     /// <summary>

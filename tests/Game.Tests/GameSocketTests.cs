@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using LuaInterface;
@@ -107,7 +108,7 @@ public class GameSocketTests : IDisposable
     }
 
     [Fact]
-    public void TheBodyIsEncryptedWithTheSetKeyAndAnIdOnlyMessageGoesPlain()
+    public void TheBodyIsEncryptedWithTheSetKeyDecryptsWholeAndAnIdOnlyMessageGoesPlain()
     {
         byte[] key = Enumerable.Range(1, 32).Select(i => (byte)i).ToArray();
         server.Key = key;
@@ -123,6 +124,17 @@ public class GameSocketTests : IDisposable
         Assert.Equal(block, Buf(2).ReadBuffer().buffer);
         Assert.Equal(8, Ids()[2]);
         Assert.Empty(Buf(3).ReadBuffer().buffer);
+
+        // A body so encrypted decrypts whole, once and again.
+        SocketClient socket = new SocketClient();
+        socket.SetAESKey(key);
+        using (Aes aes = Aes.Create())
+        {
+            aes.Key = key;
+            byte[] longer = Encoding.ASCII.GetBytes("a body longer than one block");
+            Assert.Equal(longer, socket.AesDecrypt(aes.EncryptEcb(longer, PaddingMode.PKCS7)));
+            Assert.Equal(block, socket.AesDecrypt(aes.EncryptEcb(block, PaddingMode.PKCS7)));
+        }
 
         // A body the server cannot decrypt makes it close the connection.
         net.SetAESKey(new byte[16]);
