@@ -366,6 +366,7 @@ public class SocketClient
     public void SetAESKey(byte[] Keys)
     {
         m_desKeys = Keys;
+        m_decryptTrans = null;
     }
 
     /// <summary>

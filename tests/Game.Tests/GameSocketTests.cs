@@ -125,7 +125,7 @@ public class GameSocketTests : IDisposable
         Assert.Equal(8, Ids()[2]);
         Assert.Empty(Buf(3).ReadBuffer().buffer);
 
-        // A body so encrypted decrypts whole, once and again.
+        // A body so encrypted decrypts whole, once and again,
         SocketClient socket = new SocketClient();
         socket.SetAESKey(key);
         using (Aes aes = Aes.Create())
@@ -133,6 +133,10 @@ public class GameSocketTests : IDisposable
             aes.Key = key;
             byte[] longer = Encoding.ASCII.GetBytes("a body longer than one block");
             Assert.Equal(longer, socket.AesDecrypt(aes.EncryptEcb(longer, PaddingMode.PKCS7)));
+            Assert.Equal(block, socket.AesDecrypt(aes.EncryptEcb(block, PaddingMode.PKCS7)));
+            // and with a key set after that, by the new key.
+            aes.Key = new byte[16];
+            socket.SetAESKey(aes.Key);
             Assert.Equal(block, socket.AesDecrypt(aes.EncryptEcb(block, PaddingMode.PKCS7)));
         }
 
