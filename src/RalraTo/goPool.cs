@@ -145,12 +145,13 @@ namespace RalraTo
                 return maxNum;
             }
             // Shrinking the limit pops and destroys the excess, for example 8 pooled with a new
-            // limit of 5 destroys 3. Spawn also resets the use time.
+            // limit of 5 destroys 3; a limit of 0 or less (none) keeps them all. Spawn also resets
+            // the use time.
             set
             {
                 maxNum = value;
                 int num = Num;
-                for (int i = num; i > maxNum; i--)
+                for (int i = num; maxNum > 0 && i > maxNum; i--)
                 {
                     GameObject go = Spawn();
                     if (go)
@@ -383,9 +384,9 @@ namespace RalraTo
             if (assetPools[go.name] != null)
             {
                 assetPools[go.name].RemoveWhenOverTime = removeWhenOverTime;
-                // initialCount is capped by maxCount, so with the default maxCount of 0 the
-                // warm-up still runs once.
-                if (initialCount > maxCount)
+                // initialCount is capped by a positive maxCount; the default maxCount of 0 sets
+                // no limit.
+                if (maxCount > 0 && initialCount > maxCount)
                 {
                     initialCount = maxCount;
                 }

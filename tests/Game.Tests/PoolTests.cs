@@ -8,7 +8,7 @@ using static TestBundles;
 public class PoolTests
 {
     [Fact]
-    public void APoolSpawnsDespawnsLaterAndExpiresUnused()
+    public void APoolSpawnsDespawnsLaterKeepsItsCopiesOnASecondInitAndExpiresUnused()
     {
         AssetPool pool = AssetPool.Instance;
         pool.InitPool(new GameObject("PtBox"), 2, 3);
@@ -18,6 +18,10 @@ public class PoolTests
         Assert.Null(a.transform.parent);
         pool.Despawn(a);
         Assert.False(a.activeSelf);
+        // A second InitPool with the default limit, 0 for none, keeps the pooled copies.
+        pool.InitPool(new GameObject("PtBox"));
+        GameFixture.Frames(1);
+        Assert.True(a != null);
 
         pool.DelayDespawn(b, 1f);
         GameFixture.Frames(10);
