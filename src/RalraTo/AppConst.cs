@@ -82,6 +82,7 @@ namespace RalraTo
             YAYA_RESOURCE_PATH = Application.persistentDataPath + "/yayavoice/";
             _StreamingAssetsPath = Application.streamingAssetsPath + "/ANDROID/";
             _StreamingLoadFromFilePath =  Application.dataPath + "!assets/ANDROID/";
+            _ResourceDataPath = Application.persistentDataPath + "/" + AppName + "/";
             _ResourceRootPath = Application.persistentDataPath + "/" + AppName + "/";
             _BundlePath = Application.persistentDataPath + "/" + AppName + "/" + AssetDirname + "/";
         }

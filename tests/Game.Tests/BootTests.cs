@@ -33,6 +33,7 @@ public class BootTests
         Assert.True(AppConst.IsBlockOtherPlayerEffect);
         Assert.StartsWith(GameFixture.DataRoot, AppConst.RESOURCES_DATA_BUNDLE_PATH);
         Assert.EndsWith("/sidamingbu/ab/", AppConst.RESOURCES_DATA_BUNDLE_PATH);
+        Assert.Equal(Application.persistentDataPath + "/sidamingbu/", TestBundles.Lua["RalraTo.AppConst.RESOURCES_DATA_PATH"]);
         Assert.Equal(AppConst.GameFrameRate, Application.targetFrameRate);
         // SET_BLOOM, sent before Main.lua has run, reaches its handler first once Main() has run.
         Assert.Equal("SET_BLOOM=true", TestBundles.Lua.GetTable("BootMessages").ToArray()[0]);
