@@ -37,8 +37,7 @@ public class CompressUtil : MonoBehaviour
             }
             else
             {
-                // Only the direct children are cleared, and Directory.Delete without recursion
-                // throws on a non-empty subfolder.
+                // Everything in the folder is cleared, subfolders with their files included.
                 DeletePath(zipDir);
             }
             int index = 1;
@@ -87,7 +86,7 @@ public class CompressUtil : MonoBehaviour
         {
             if(Directory.Exists(item))
             {
-                Directory.Delete(item);
+                Directory.Delete(item, true);
             }
             else if(File.Exists(item))
             {
