@@ -158,7 +158,7 @@ public class ProtocolCollect
 
     public string get_gb18030(string unicodeString)
     {
-        byte[] bytes = Encoding.ASCII.GetBytes(unicodeString);
+        byte[] bytes = Encoding.GetEncoding("GB18030").GetBytes(unicodeString);
         string resultString = Encoding.GetEncoding("GB18030").GetString(bytes);
 
         return resultString;
