@@ -236,11 +236,30 @@ public class LoopList : MonoBehaviour {
                 updateContentPivotWhileKeepContentWrapperWorldPos();
             }
             else if (newMockCount < initialCount) {
-                // Shrinking below the current view count is refused, so the pool never loses
-                // views.
-                Debug.LogError("LoopList.Reset 此处有一个bug，条目会飞出去！没有执行返回！");
-                return;
+                // Fewer items than views: the surplus views go, and the rest show the items from
+                // index 0 again.
+                for (int i = newMockCount; i < initialCount; i++) {
+                    Transform last = getLastActiveChild();
+                    last.gameObject.SetActive(false);
+                    goExtraLuaData.Remove(last.gameObject);
+                    Object.Destroy(last.gameObject);
+                }
+                initialCount = newMockCount;
+                firstCanViewGo = null;
+                if (initialCount > 0) {
+                    updateContentPivotWhileKeepContentWrapperWorldPos();
+                }
             }            
+            // A list without a tracked view (empty until now, or cut down) starts at its first view
+            // with index 0; with no view at all only the count changes.
+            if (null == firstCanViewGo) {
+                Transform first = getFirstActiveChild();
+                if (null == first) {
+                    mockCount = newMockCount;
+                    return;
+                }
+                setFirstCanViewGo(first.gameObject, 0);
+            }
             #endregion
             #region 判断新的mock数量，并生成(如有必要)子条目。
             //如果之前的mock序号影响到新的mock索引范围

@@ -40,7 +40,11 @@ public class ListPagingTests
             list.Init(item, 2, Fn("function(go, i, data) LoopFilled[i] = (data and data.shown or '') .. '>' .. i return { shown = i } end"));
             Assert.Equal("0,1", Shown());
             list.Reset(1);
-            Assert.Equal(2, content.childCount);
+            GameFixture.Frames(1);
+            Assert.Equal("0", Shown());
+            list.Reset(0);
+            GameFixture.Frames(1);
+            Assert.Equal("", Shown());
             list.Init(item, 100, null);
             Assert.Equal("0,1,2,3,4,5", Shown());
             GameFixture.Frames(1);
