@@ -170,20 +170,21 @@ public class LoopList : MonoBehaviour {
         }        
 
         Vector3[] childCorners = new Vector3[4];
+        int activeChildIndex = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
             if (null != t && t.gameObject.activeInHierarchy)
             {                
-                // The corners filled here are the viewport's own, not the child's, so every active
-                // child counts as overlapping and the first active child becomes the first visible
-                // one with index 0.
-                scrollRect.viewport.GetWorldCorners(childCorners);
+                // The first active child that overlaps the viewport is the first visible one; its
+                // index counts the active children before it.
+                t.GetComponent<RectTransform>().GetWorldCorners(childCorners);
                 bool result = UIExHelper.isCornersAOverlapCornersB(childCorners, viewPortCorners);
                 if (result && null == firstCanViewGo)
                 {
-                    setFirstCanViewGo(t.gameObject, 0);                    
+                    setFirstCanViewGo(t.gameObject, activeChildIndex);                    
                 }
+                activeChildIndex++;
             }
         }
 
