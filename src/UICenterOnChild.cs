@@ -46,7 +46,7 @@ public class UICenterOnChild : MonoBehaviour, IDragHandler, IEndDragHandler, ISc
         rectTranContent = scrollRect.content.GetComponent<RectTransform>();
         if (null != rectTranContent)
         {
-            RectTransform[] arrRect = rectTranContent.GetComponentsInChildren<RectTransform>();
+            RectTransform[] arrRect = rectTranContent.GetComponentsInChildren<RectTransform>(true);
             iChildNum = 0;
             listChild = new List<RectTransform>(Array.FindAll<RectTransform>(arrRect, it => it.parent == rectTranContent));
             iChildNum = listChild.Count;
@@ -215,11 +215,11 @@ public class UICenterOnChild : MonoBehaviour, IDragHandler, IEndDragHandler, ISc
         {
             float vOffset = arrCenterPoint[iIndex] - pos;
             // A drag of 60 on a 500-wide page is 0.12, above the 0.10 threshold, so the page
-            // changes; dragging toward lower positions moves to the next page.
+            // changes; dragging left (or, on pages laid out downward, up) moves to the next page.
             bool isChageIndex = (System.Math.Abs(vOffset) / fItemSpece) > fScorllRate;
             if (isChageIndex)
             {
-                if (vOffset < 0)
+                if (bIsHorizontal ? vOffset < 0 : vOffset > 0)
                 {
                     if (iIndex > 0)
                     {

@@ -304,9 +304,9 @@ using LuaInterface;
 			// back to the same child.
 			bool bNextPage = (System.Math.Abs (deltaOldItem) / fItemSpece > fScorllRate);
 			if (bNextPage) {
-				// A negative offset means the item sits before the viewport center, so the next
+				// An item left of (or, laid out downward, above) the viewport center means the next
 				// item is chosen; the index is clamped at both ends.
-				if (deltaOldItem < 0) {
+				if (bIsHorizontal ? deltaOldItem < 0 : deltaOldItem > 0) {
 					if (iIndex < (iChildNum - 1)) {
 						iIndex++;
 					}

@@ -74,9 +74,9 @@ public class ListPagingTests
 
     static LuaInterface.LuaFunction OnPage => Fn("function(i, go) UiRec(i, go and PageNames[go]) end");
 
-    static void Drag(GameObject go, float dx)
+    static void Drag(GameObject go, float dx, float dy = 0)
     {
-        var e = new PointerEventData(null) { delta = new Vector2(dx, 0) };
+        var e = new PointerEventData(null) { delta = new Vector2(dx, dy) };
         Send<IBeginDragHandler>(go, h => h.OnBeginDrag(e));
         Send<IDragHandler>(go, h => h.OnDrag(e));
         Send<IEndDragHandler>(go, h => h.OnEndDrag(e));
@@ -113,6 +113,38 @@ public class ListPagingTests
             Assert.Equal(0, content2.anchoredPosition.x, 3);
             pager2.MoveToPrePage();
             Assert.Equal("1|1|2|2|1|1|0|0", Got());
+        }
+    }
+
+    [Fact]
+    public void PagesReadAfterSomeWereHiddenAndPagesLaidOutDownwardSnapOnInTheDragsDirection()
+    {
+        ScrollRect sr = Pages("PagerAgain", out RectTransform content);
+        RectTransform down = Rect("content", null, 300, 1520, 1, 1), down2 = Rect("content", null, 300, 1520, 1, 1);
+        ScrollRect vr = Scroll("PagerDown", 300, 500, down), vr2 = Scroll("PagerDownV2", 300, 500, down2);
+        foreach (RectTransform c in new[] { down, down2 })
+        {
+            c.gameObject.AddComponent<VerticalLayoutGroup>().spacing = 10;
+            for (int i = 0; i < 3; i++) Rect("page" + i, c, 300, 500);
+            LayoutRebuilder.ForceRebuildLayoutImmediate(c);
+        }
+        using (Owned(sr.gameObject))
+        using (Owned(vr.gameObject))
+        using (Owned(vr2.gameObject))
+        {
+            UICenterOnChild pager = sr.gameObject.AddComponent<UICenterOnChild>();
+            pager.Reset(2);
+            pager.Init();
+            pager.Reset(0);
+            Assert.Equal(0, content.anchoredPosition.x, 3);
+            Assert.True(content.GetChild(0).gameObject.activeSelf);
+
+            vr.gameObject.AddComponent<UICenterOnChild>();
+            vr2.gameObject.AddComponent<UICenterOnChildV2>();
+            Drag(vr.gameObject, 0, 300);
+            Drag(vr2.gameObject, 0, 300);
+            Assert.Equal(510, down.anchoredPosition.y, 3);
+            Assert.Equal(510, down2.anchoredPosition.y, 3);
         }
     }
 
