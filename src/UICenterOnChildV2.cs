@@ -71,9 +71,12 @@ using LuaInterface;
 
 		bIsHorizontal = (scrollRect.horizontal == true)?true:false;
 
-		// getActiveChildren returns null rather than an empty list when no child is active, so an
-		// empty content throws here and bInited stays false.
+		// getActiveChildren returns null rather than an empty list when no child is active; such a
+		// content (a list filled later) leaves it uninitialised until Init is called again.
 		listChild = this.getActiveChildren();
+		if (null == listChild) {
+			return;
+		}
 		iChildNum = listChild.Count;
 		arrCenterPoint = new float[iChildNum];
 
