@@ -48,9 +48,12 @@ public class UIPageEnterExitCallback : MonoBehaviour {
 			return;
 		}
 
-		// The child list is taken once at Start; children activated later are not tracked, and no
-		// active child makes the Count call throw.
+		// The child list is taken once, at Start or, while no child is active (a list filled
+		// later), at the first LateUpdate that finds one; children activated later are not tracked.
 		this.activeChildren = this.getActiveChildren (scrollRect.content);
+		if (null == this.activeChildren) {
+			return;
+		}
 
 		this.activeChildrenInViewFlag = new List<bool> (activeChildren.Count);
 		for (int i = 0; i < activeChildren.Count; i++) {
@@ -136,6 +139,7 @@ public class UIPageEnterExitCallback : MonoBehaviour {
       {
           if( false == inited )
           {
+              Start();
               return;
           }
 

@@ -158,5 +158,16 @@ public class ListPagingTests
             for (int x = 0; x >= -600; x -= 300, GameFixture.Frames(1)) content.anchoredPosition = new Vector2(x, 0);
             Assert.Equal("true page0|true page1|false page0|true page2", Got());
         }
+        // A list filled after Start.
+        sr = Pages("PageViewsLater", out content);
+        using (Owned(sr.gameObject))
+        {
+            foreach (Transform t in content) t.gameObject.SetActive(false);
+            sr.gameObject.AddComponent<UIPageEnterExitCallback>().Init(OnPage);
+            GameFixture.Frames(1);
+            foreach (Transform t in content) t.gameObject.SetActive(true);
+            GameFixture.Frames(1);
+            Assert.Equal("true page0", Got());
+        }
     }
 }
