@@ -221,7 +221,8 @@ namespace UIEx
                     if( _b_find) {
                         _temp_num = string.Empty;
                         int _j = _i;
-                        // Collects the run of digits after '#'; _j is left on the last digit.
+                        // Collects the run of digits after '#'; _j is left on the last digit, or one
+                        // past it when the run ends the text.
                         for( ++_j; _j < _iLength; ++_j) {	// 截至到非数字, 得到数字
                             if( '0' <= _text[_j] && _text[_j] <= '9') {
                                 _temp_num += _text[_j];
@@ -249,10 +250,10 @@ namespace UIEx
                             len--;
                             k++;
                         }
-                        _j = _j - k;                        
                         if (_j == _iLength) {
                             _j--;
                         }
+                        _j = _j - k;                        
                         if(_temp_num != string.Empty) {
                             int _num = 0;
                             if(int.TryParse(_temp_num, out _num) && SmiliesLoader.Instance.isSmilies(_num.ToString())) {

@@ -57,6 +57,8 @@ public class ChatRichTextTests
             Assert.Equal("a\u3000\u30003<color=#1>b</color>#9", chat.text);
             Assert.Equal("12", chat.smiliesData.Single().m_strId);
             Assert.Single(Shown(chat, "face_"));
+            chat.text = "a#123";
+            Assert.Equal("a\u3000\u30003", chat.text);
         }
     }
 
