@@ -306,7 +306,7 @@ namespace UIEx
                     }
                     if(-1 != _end) {
                         string hotName = _text.Substring(_start, _end - _start + 1);
-                        SmiliesData _smiliesData = new SmiliesData(1, hotName, _start - (_index_offset-1), _end - _index_offset);
+                        SmiliesData _smiliesData = new SmiliesData(1, hotName, _start - (_index_offset-2), _end - _index_offset);
                         _lst_smilies.Add(_smiliesData);
                     }
                     // An unclosed '[$' block has already been copied up to the end of the text,

@@ -344,14 +344,14 @@ namespace UIEx
             {
                 bool bchange = false;
                 float offset = font_height + _deltaValue;
-                newEndPos.y = endpos.y + offset;
+                newEndPos.y = startpos.y;
                 int index = 0;
                 // One button per wrapped line, at most five; every line but the last runs to
                 // maxwidth, the last ends at endpos.x.
                 while (startpos.y >= endpos.y && index < 5)
                 {
                     index++;
-                    if (startpos.y == (int)endpos.y)
+                    if (startpos.y == endpos.y)
                     {
                         newEndPos.x = endpos.x;
                     }

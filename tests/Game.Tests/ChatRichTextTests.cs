@@ -52,6 +52,14 @@ public class ChatRichTextTests
             chat.text = "";
             Assert.Empty(Shown(chat, ""));
 
+            // A link over three lines 15 apart, from y 22.5: a button a line, the last to the link's end.
+            chat.fontSize = 15;
+            chat.alignment = TextAnchor.MiddleLeft;
+            chat.text = "[$2" + new string('x', 110) + "]";
+            RectTransform[] lines = Shown(chat, "link_").Select(go => (RectTransform)go.transform).ToArray();
+            Assert.Equal(new[] { 22.5f, 7.5f, -7.5f }, lines.Select(r => r.anchoredPosition.y));
+            Assert.Equal(new[] { 387.5f, 392.5f, 40f }, lines.Select(r => r.sizeDelta.x));
+
             // The longest known number wins; colours and unknown numbers stay text.
             chat.text = "a#123<color=#1>b</color>#9";
             Assert.Equal("a\u3000\u30003<color=#1>b</color>#9", chat.text);
