@@ -151,6 +151,10 @@ namespace UIEx
             Util.CleanChildObject(obj, "face_");
             lock (m_objlock)
             {
+                // A wrapped link has a button a line but keeps only the last in m_obj, so every
+                // link button of the text drops its entry.
+                foreach (Transform child in obj.transform)
+                    if (child.name.StartsWith("link_")) m_dicLinkText.Remove(child.gameObject);
                 for (int i = 0; i < lstSmilites.Count; i++)
                 {
                     SmiliesData _data = lstSmilites[i];
