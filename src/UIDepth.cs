@@ -27,7 +27,7 @@ public class UIDepth : MonoBehaviour {
     private Canvas _parentCanvas;
     private bool canvasEnable = true;
 
-    private int currentLayer;
+    private int currentLayer = -1;
 	// Use this for initialization
 	void Start () {
 	
@@ -58,7 +58,7 @@ public class UIDepth : MonoBehaviour {
         }
         // The first recorded layer is kept across re-enables, so a layer set while the canvas was
         // hidden is not saved as the original.
-        if (currentLayer == 0)
+        if (currentLayer == -1)
             currentLayer = gameObject.layer;
         if (isUI)
         {
@@ -89,9 +89,9 @@ public class UIDepth : MonoBehaviour {
                 bNeedToClip = true;
                 Vector3 r = getRelativePosToMask(transform, transform.localPosition);
                 // The clip size is taken from the parent of the mask object, not from the mask
-                // object itself.
-                rectTransformWidth = clipMask.transform.parent.GetComponent<RectTransform>().sizeDelta.x;
-                rectTransformHeight = clipMask.transform.parent.GetComponent<RectTransform>().sizeDelta.y;
+                // object itself; its rect gives the real size also with stretched anchors.
+                rectTransformWidth = clipMask.transform.parent.GetComponent<RectTransform>().rect.width;
+                rectTransformHeight = clipMask.transform.parent.GetComponent<RectTransform>().rect.height;
             }
 
             _parentCanvas = getRootCanvas(transform);

@@ -58,6 +58,33 @@ public class UiLookTests
     }
 
     [Fact]
+    public void DepthClipsToAStretchedMaskAndGivesTheEffectItsOwnLayerBackAfterAHiddenReEnable()
+    {
+        var root = new GameObject("DepthStretch");
+        using (Owned(root))
+        {
+            Canvas canvas = root.AddComponent<Canvas>();
+            RectTransform panel = Rect("panel", Rect("frame", root.transform, 400, 400), 0, 0);
+            panel.anchorMin = Vector2.zero;
+            panel.anchorMax = Vector2.one;
+            UIDepth fx = Child<UIDepth>(Child<Mask>(panel.gameObject, "mask").gameObject, "fx");
+            fx.isUI = false;
+            Renderer particle = Child<ParticleRenderer>(fx.gameObject, "particle");
+            GameFixture.Frames(5);
+            Assert.True(particle.gameObject.activeSelf);
+
+            canvas.enabled = false;
+            GameFixture.Frames(1);
+            fx.gameObject.SetActive(false);
+            fx.gameObject.SetActive(true);
+            GameFixture.Frames(5);
+            canvas.enabled = true;
+            GameFixture.Frames(1);
+            Assert.Equal(0, particle.gameObject.layer);
+        }
+    }
+
+    [Fact]
     public void ColourAlphaGradientEmptyRaycastAndLocalisedText()
     {
         var root = new GameObject("Look");
