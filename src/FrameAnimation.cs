@@ -131,7 +131,10 @@ public class FrameAnimation
                 bool delete = frame.onUpdate();
                 if (delete)
                 {
-                    frame.setDisplay(true);//不设置会导致为活状态的数据显示为空图
+                    // A new animation of the same image, still loading, keeps it hidden until its
+                    // own first frame.
+                    if (!m_lstFrame.Exists(f => f.m_bLive && f != frame && f.GetObj() == frame.GetObj()))
+                        frame.setDisplay(true);//不设置会导致为活状态的数据显示为空图
                     tmpRemoveLst.Add(frame);
                 }
             }
@@ -279,7 +282,8 @@ public class FrameAnimation
                 // sprite on their turn and make isSame report a difference.
                 if(curSprite != null) m_arraySprites[i] = curSprite;
             }
-            m_sprite.material = atlas.uiMaterial;
+            // An Image destroyed while the atlas loaded is left alone; onUpdate then purges the entry.
+            if (m_sprite != null) m_sprite.material = atlas.uiMaterial;
             m_iCurFrameIndex = 0;
             m_bLive = true;
             m_LoadDone = true;
