@@ -80,9 +80,10 @@ public class HudTextEntity : MonoBehaviour {
         }
         this.type = type;
 
-        // The target's viewport point is taken before the start position is built. A followTarget
-        // entry starts from the viewport origin plus startOffset instead.
-        vec3_FollowWorldPoint = _cameraScene.WorldToViewportPoint(targetTransform.position);
+        // The target's viewport point, given a scene camera, is taken before the start position is
+        // built. A followTarget entry starts from the viewport origin plus startOffset instead.
+        if (null != _cameraScene)
+            vec3_FollowWorldPoint = _cameraScene.WorldToViewportPoint(targetTransform.position);
 
         if (type == (int)HUDAnimationDefine.HUDType.HardInjury)	//なり受伤
         {
