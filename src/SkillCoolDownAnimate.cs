@@ -54,6 +54,7 @@ public class SkillCoolDownAnimate : MonoBehaviour
         currentValue = fromValue - deltaTime * speed;
         if (currentValue <= toValue)
         {
+            currentValue = toValue;
             OnComplete();
         }
 
