@@ -39,10 +39,24 @@ namespace RalraTo.UI
                     {
                         if (obj != null)
                         {
+                            // A second Show made before the first load ended: the screen is there,
+                            // so the copy goes and only the callback fires.
+                            if (gameObject != null)
+                            {
+                                GameObject.Destroy(obj as GameObject);
+                                if (callback != null)
+                                    callback();
+                                return;
+                            }
                             gameObject = obj as GameObject;
                         }
 
-                        // If the load fails, gameObject is still null here and this line throws.
+                        // A failed load shows no screen, and callback does not fire.
+                        if (gameObject == null)
+                        {
+                            Util.LogError("UI load failed: " + uiBundle + "/" + uiAssetName + " " + message);
+                            return;
+                        }
                         RectTransform rect = (gameObject.transform as RectTransform);
                         rect.SetParent(assetMgr.UITopRoot, false);
                         rect.anchoredPosition = Vector2.zero;
@@ -291,8 +305,8 @@ namespace RalraTo.UI
         private Text textPrompt;
 
         /// <summary>
-        /// Starts at 1 so SetProgress never divides by zero before SetMax; SetMax(0) would still
-        /// give a zero divisor.
+        /// Starts at 1 so SetProgress never divides by zero before SetMax; after SetMax(0) the bar
+        /// is drawn full.
         /// </summary>
         private int maxProgress = 1;
 
@@ -359,7 +373,7 @@ namespace RalraTo.UI
             // Example: value 30 with max 120 gives 0.25, a bar of about 193.2 wide; values above
             // max are capped at full.
             float percent = 1.0f * value / (maxProgress) * 1.0f;
-            if (percent > 1.0f)
+            if (percent > 1.0f || float.IsNaN(percent))
                 percent = 1.0f;
             // Full bar width in the prefab's units.
             float maxLen = 772.7f;
