@@ -31,6 +31,8 @@ public class GameFixture : IDisposable
         Entrance = new GameObject("GameEntrance").AddComponent<RalraTo.GameEntrance>();
         Entrance.gameObject.AddComponent<RalraTo.SDK.SDKManager>();
         Frames(2);
+        // The start ends once Main.lua has run.
+        TestBundles.Until(() => TestBundles.Lua["BootMessages"] != null);
     }
 
     public RalraTo.GameEntrance Entrance { get; }
