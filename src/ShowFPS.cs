@@ -47,7 +47,7 @@ public class ShowFPS : MonoBehaviour
 	void updateCount()
 	{
 		// Skips the refresh while no LuaManager is registered, leaving the last values on screen.
-		LuaManager lm = AppFacade.Instance.GetManager<LuaManager> ("LuaScriptMgr");
+		LuaManager lm = AppFacade.Instance.GetManager<LuaManager> (ManagerName.Lua);
 		if (lm != null) {
 			iEmptyCount = lm.lua.translator.testPrint();
 			iCurIndex = lm.lua.translator.getTestCount();
@@ -59,7 +59,7 @@ public class ShowFPS : MonoBehaviour
 	{
 		if (GUILayout.Button("打印对象数据", GUILayout.Height(guiButtonHeight)))
 		{
-			LuaManager lm = AppFacade.Instance.GetManager<LuaManager> ("LuaScriptMgr");
+			LuaManager lm = AppFacade.Instance.GetManager<LuaManager> (ManagerName.Lua);
 			if (lm != null) {
 				iEmptyCount = lm.lua.translator.testPrint ();
 				iCurIndex = lm.lua.translator.getTestCount ();
@@ -160,7 +160,7 @@ public class ShowFPS : MonoBehaviour
 
 	void LuaGCCollet()
 	{
-		LuaManager luaMgr = AppFacade.Instance.GetManager<LuaManager>("LuaScriptMgr");
+		LuaManager luaMgr = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
 		luaMgr.LuaGC();
 	}
 

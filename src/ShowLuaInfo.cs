@@ -31,7 +31,7 @@ public class ShowLuaInfo : MonoBehaviour
         // 50.00KB.
         GUI.Label(new Rect(0, 160, 200, 100), "Offset:" + (LuaMemroysCount-PreMemroysCount).ToString("f2") + "KB", fontStyle);
 
-		LuaManager luaMgr = AppFacade.Instance.GetManager<LuaManager>("LuaScriptMgr");
+		LuaManager luaMgr = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
 		if (luaMgr != null) 
 		{
 			GUI.Label(new Rect(150, 160, 200, 100), "objSize:" + luaMgr.lua.translator.getTestCount().ToString());
@@ -41,7 +41,7 @@ public class ShowLuaInfo : MonoBehaviour
 
         GUI.Label(new Rect(0, 160, 200, 100), "Offset:" + (LuaMemroysCount - PreMemroysCount).ToString("f2") + "KB");
 
-        luaMgr = AppFacade.Instance.GetManager<LuaManager>("LuaScriptMgr");
+        luaMgr = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
         if (luaMgr != null)
         {
             GUI.Label(new Rect(150, 160, 200, 100), "objSize:" + luaMgr.lua.translator.getTestCount().ToString());
