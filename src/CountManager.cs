@@ -102,7 +102,7 @@ public class CountManager
                 {
                     removingDict.Remove(keys[i]);
                     assetCounts.Remove(keys[i]);
-                    RalraTo.Manager.ResourceManager mgr = AppFacade.Instance.GetManager<RalraTo.Manager.ResourceManager>("ResourceManager");
+                    RalraTo.Manager.ResourceManager mgr = AppFacade.Instance.GetManager<RalraTo.Manager.ResourceManager>(ManagerName.Resource);
                     mgr.UnloadAB(keys[i]);
                 }
             }

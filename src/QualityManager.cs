@@ -31,7 +31,7 @@ public class QualityManager
         // Lua receives the hidden state, not the visible one: "1" means other players are hidden.
         int value = AppConst.HideOtherPlayer ? 1 : 0;
 
-        RalraTo.Manager.InterfaceManager interfaceManager = AppFacade.Instance.GetManager<RalraTo.Manager.InterfaceManager>("InterfaceManager");
+        RalraTo.Manager.InterfaceManager interfaceManager = AppFacade.Instance.GetManager<RalraTo.Manager.InterfaceManager>(ManagerName.Interface);
         interfaceManager.SendMessageToLua2("SET_VISIBLE_OTHER_PLAYER", value.ToString());
     }
 
@@ -52,7 +52,7 @@ public class QualityManager
             else
                 RalraTo.Util.SetInt("SETTING_SHOW_WEATHER", 0);
 
-            RalraTo.Manager.InterfaceManager interfaceManager = AppFacade.Instance.GetManager<RalraTo.Manager.InterfaceManager>("InterfaceManager");
+            RalraTo.Manager.InterfaceManager interfaceManager = AppFacade.Instance.GetManager<RalraTo.Manager.InterfaceManager>(ManagerName.Interface);
             interfaceManager.SendMessageToLua("SET_SCREEN_WEATHER_STATUS");
         }
     }
@@ -129,7 +129,7 @@ public class QualityManager
 
     public void SetDelayLoadFrameCount(int delay)
     {
-        RalraTo.Manager.AssetManager script = AppFacade.Instance.GetManager<RalraTo.Manager.AssetManager>("AssetManager");
+        RalraTo.Manager.AssetManager script = AppFacade.Instance.GetManager<RalraTo.Manager.AssetManager>(ManagerName.Asset);
         script.WaitForFrameCount = delay;
     }
 }
