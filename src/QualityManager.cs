@@ -32,7 +32,7 @@ public class QualityManager
         int value = AppConst.HideOtherPlayer ? 1 : 0;
 
         RalraTo.Manager.InterfaceManager interfaceManager = AppFacade.Instance.GetManager<RalraTo.Manager.InterfaceManager>(ManagerName.Interface);
-        interfaceManager.SendMessageToLua2("SET_VISIBLE_OTHER_PLAYER", value.ToString());
+        interfaceManager.SendMessageToLua2(InterfaceMessageName.SET_VISIBLE_OTHER_PLAYER, value.ToString());
     }
 
     public void SetVisibleOthersEffect(bool visible)
@@ -53,7 +53,7 @@ public class QualityManager
                 RalraTo.Util.SetInt("SETTING_SHOW_WEATHER", 0);
 
             RalraTo.Manager.InterfaceManager interfaceManager = AppFacade.Instance.GetManager<RalraTo.Manager.InterfaceManager>(ManagerName.Interface);
-            interfaceManager.SendMessageToLua("SET_SCREEN_WEATHER_STATUS");
+            interfaceManager.SendMessageToLua(InterfaceMessageName.SET_SCREEN_WEATHER_STATUS);
         }
     }
 

@@ -51,7 +51,7 @@ namespace RalraTo
             AppConst.IsBlockOtherPlayerEffect = Util.GetInt("SettingInterfereOtherSkillEffect", 0) == 1;
             // Needs InterfaceManager registered above; sends true when Bloom is 1, the value
             // meaning bloom off.
-            AppFacade.Instance.GetManager<InterfaceManager>(ManagerName.Interface).OnMessage(new Message("SET_BLOOM", AppConst.Bloom == 1));
+            AppFacade.Instance.GetManager<InterfaceManager>(ManagerName.Interface).OnMessage(new Message(InterfaceMessageName.SET_BLOOM, AppConst.Bloom == 1));
         }
         void MobileResulutionSetting()
         {
