@@ -243,8 +243,8 @@ namespace RalraTo
                     // Needs AssetManager registered; the float is formatted with the current
                     // culture.
                     RalraTo.Manager.AssetManager assetManager = AppFacade.Instance.GetManager<RalraTo.Manager.AssetManager>(ManagerName.Asset);
-                    float fWidth = assetManager.ratioScale;
-                    strResult = fWidth.ToString();
+                    float fRatioScale = assetManager.ratioScale;
+                    strResult = fRatioScale.ToString();
                     break;
                 case "SystemInfo_deviceModel":
                     Debug.LogError("设备名---------" + UnityEngine.SystemInfo.deviceModel);
