@@ -255,7 +255,7 @@ namespace RalraTo
 
             lstDespawns = new List<DespawningObject>();
             lstDeleteDespawns = new List<DespawningObject>();
-            resMgr = AppFacade.Instance.GetManager<RalraTo.Manager.ResourceManager>("ResourceManager");
+            resMgr = AppFacade.Instance.GetManager<RalraTo.Manager.ResourceManager>(ManagerName.Resource);
             Object.DontDestroyOnLoad(goAssetRoot);
         }
 

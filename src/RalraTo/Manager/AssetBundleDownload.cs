@@ -77,7 +77,7 @@ namespace RalraTo.Manager
             {
                 m_LoadPath = AppConst.STREAMING_LOADFROMfILE_PATH + m_bundlename;
             }
-            ResourceManager resourceManager = AppFacade.Instance.GetManager<ResourceManager>("ResourceManager");
+            ResourceManager resourceManager = AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource);
             resourceManager.StartCoroutine(LoadAssetbundle(m_LoadPath));
             IsDownloading = true;
         }
