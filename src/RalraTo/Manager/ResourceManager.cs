@@ -174,9 +174,9 @@ namespace RalraTo.Manager
         {
             // Only reads bundles that are already loaded and never loads one itself.
             abname = abname.ToLower();
-            if (!abname.EndsWith(".ab"))
+            if (!abname.EndsWith(AppConst.ExtName))
             {
-                abname += ".ab";
+                abname += AppConst.ExtName;
             }
             if (bundles.ContainsKey(abname))
             {
@@ -264,18 +264,18 @@ namespace RalraTo.Manager
         public bool HasAssetBundle(string abname)
         {
             // Only the suffix is added here; the name is compared as given, including its case.
-            if (!abname.EndsWith(".ab"))
+            if (!abname.EndsWith(AppConst.ExtName))
             {
-                abname += ".ab";
+                abname += AppConst.ExtName;
             }
             return bundles.ContainsKey(abname);
         }
 
         public string GetAbName(string abname)
         {
-            if (!abname.EndsWith(".ab"))
+            if (!abname.EndsWith(AppConst.ExtName))
             {
-                abname += ".ab";
+                abname += AppConst.ExtName;
             }
             return abname;
         }
@@ -283,9 +283,9 @@ namespace RalraTo.Manager
         //异步加载
         public void AsyncLoadAssetBundle(string abname, Action<object, string> callback)
         {
-            if (!abname.EndsWith(".ab"))
+            if (!abname.EndsWith(AppConst.ExtName))
             {
-                abname += ".ab";
+                abname += AppConst.ExtName;
             }
             AssetBundle assetbundle = null;
             if (bundles == null)
@@ -333,9 +333,9 @@ namespace RalraTo.Manager
         //清除指定bundle并且删除内存
         public void CleanAssetBundle(string abname)
         {
-            if (!abname.EndsWith(".ab"))
+            if (!abname.EndsWith(AppConst.ExtName))
             {
-                abname += ".ab";
+                abname += AppConst.ExtName;
             }
             if (bundles.ContainsKey(abname))
             {
@@ -357,9 +357,9 @@ namespace RalraTo.Manager
         //同步加载
         public AssetBundle LoadAssetBundle(string abname)
         {
-            if (!abname.EndsWith(".ab"))
+            if (!abname.EndsWith(AppConst.ExtName))
             {
-                abname += ".ab";
+                abname += AppConst.ExtName;
             }
             AssetBundle assetbundle = null;
             if (bundles == null)
