@@ -88,7 +88,7 @@ namespace RalraTo.Manager
             yield return bundleLoadRequest;
             // Without BLoadError, a failed load would stay pending forever, because
             // updateDownloading only finishes entries that have a bundle or the error flag.
-            Bundle = (AssetBundle)bundleLoadRequest.assetBundle;
+            Bundle = bundleLoadRequest.assetBundle;
             if (Bundle == null)
             {
                 Debug.LogError("AssetBundle.LoadFromFile Error:" + loadurl + "  暂时先报错，等新引导进来再看看到底是什么问题。by xz");
