@@ -75,8 +75,7 @@ public class GameObjectPool : MonoBehaviour
 						return;
 					}
 					
-					GameObject directPoolGo = go;
-					Back(directPoolGo);
+					Back(go);
 				});
 			}
 		}

@@ -47,11 +47,9 @@ namespace RalraTo.Manager
                 {
                     // The callback runs at most once, because it is disposed and cleared after the
                     // call.
-                    LuaFunction localCallback = m_callback;
-                    localCallback.Call((object)model);
+                    m_callback.Call(model);
                     m_callback.Dispose();
                     m_callback = null;
-                    localCallback = null;
                 }
 
             }
