@@ -148,9 +148,9 @@ public class RalraTo_Manager_AssetManagerWrap
 			UnityEngine.RenderTexture renderTexture = (UnityEngine.RenderTexture)LuaInterface.ToLua.CheckUnityObject(L, 5, typeof(UnityEngine.RenderTexture));
 			// luaL_checknumber yields a double. Narrowing it to float keeps only about seven
 			// significant digits.
-			float number = (float)LuaInterface.LuaDLL.luaL_checknumber(L, 6);
+			float offset = (float)LuaInterface.LuaDLL.luaL_checknumber(L, 6);
 			LuaInterface.LuaFunction endCallBack = LuaInterface.ToLua.CheckLuaFunction(L, 7);
-			assetManager.LoadUIRenderCameraObject(abName, cameraName, panelObj, renderTexture, number, endCallBack);
+			assetManager.LoadUIRenderCameraObject(abName, cameraName, panelObj, renderTexture, offset, endCallBack);
 			return 0;
 		}
 		catch (System.Exception ex)
