@@ -168,9 +168,9 @@ namespace RalraTo.Manager
             for (int i = 0; i < info.dependencies.Length; i++)
             {
                 string bundlename = info.dependencies[i];
-                AssetBundle assetbundlename;
-                bundles.TryGetValue(bundlename, out assetbundlename);
-                if (assetbundlename == null)
+                AssetBundle assetbundle;
+                bundles.TryGetValue(bundlename, out assetbundle);
+                if (assetbundle == null)
                 {
                     if (!m_Downloading.ContainsKey(bundlename))
                     {
