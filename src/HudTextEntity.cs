@@ -55,7 +55,7 @@ public class HudTextEntity : MonoBehaviour {
     {
         this.goPool = goPool;
 
-        EntityManager entityManager = AppFacade.Instance.GetManager<EntityManager>("EntityManager");
+        EntityManager entityManager = AppFacade.Instance.GetManager<EntityManager>(ManagerName.Entity);
 		_cameraScene = entityManager.MainCamera;
 
         this.type = type;

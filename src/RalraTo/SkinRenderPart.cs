@@ -549,7 +549,7 @@ namespace RalraTo
 		/// </summary>
 		IEnumerator LoadFakeShadow()
 		{
-			AssetManager manager = AppFacade.Instance.GetManager<AssetManager>("AssetManager");
+			AssetManager manager = AppFacade.Instance.GetManager<AssetManager>(ManagerName.Asset);
 			manager.LoadPrefab("model/others/fake_shadow.ab",
 			                   "fake_shadow",
 			                   (obj,errormsg) => {
