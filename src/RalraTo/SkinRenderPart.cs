@@ -97,12 +97,12 @@ namespace RalraTo
                         // shader. MainPlayer always forces its shader.
                         if(_enumShaderType == ShaderType.SimpleRim)
 						{
-							if(m_lstSkinMats [i].shader.name != "ShaderLevel/SL_Charactor/SimpleRim")
+							if(m_lstSkinMats [i].shader.name != ShaderTool.m_strSimpleRimShader)
                                 m_lstSkinMats[i].shader = ShaderTool.SimpleRimAlphaTest;
                         }
                     	else if(_enumShaderType == ShaderType.AlphaTest)
             			{
-							if(m_lstSkinMats [i].shader.name != "ShaderLevel/SL_Charactor/AlphaTest")
+							if(m_lstSkinMats [i].shader.name != ShaderTool.m_strAlphaCutShaderName)
                                 m_lstSkinMats[i].shader = ShaderTool.AlphaTest;
                         }
                     	else if(_enumShaderType == ShaderType.DiffuseAlphaTest)
