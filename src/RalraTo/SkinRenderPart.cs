@@ -553,8 +553,7 @@ namespace RalraTo
 			manager.LoadPrefab("model/others/fake_shadow.ab",
 			                   "fake_shadow",
 			                   (obj,errormsg) => {
-				var go = obj as GameObject;
-				_goFakeShadow = (GameObject)go;
+				_goFakeShadow = obj as GameObject;
 				// The name that shouldChangeShader and GhostPart skip.
 				_goFakeShadow.name = "fakeShadow";
 				_goFakeShadow.transform.parent = m_MyEntity.gameObject.transform;
