@@ -12,18 +12,18 @@ public class SkillInfoWrap
 		// SkillInfo is registered with object as its Lua base. Every RegFunction and RegVar call
 		// must sit between BeginClass and EndClass so that it lands on this class's table.
 		L.BeginClass(typeof(SkillInfo), typeof(object), null);
-		L.RegFunction("GetSkillInfoCache", (LuaInterface.LuaCSFunction)GetSkillInfoCache);
-		L.RegFunction("New", (LuaInterface.LuaCSFunction)_CreateSkillInfo);
-		L.RegFunction("__tostring", (LuaInterface.LuaCSFunction)Lua_ToString);
+		L.RegFunction("GetSkillInfoCache", GetSkillInfoCache);
+		L.RegFunction("New", _CreateSkillInfo);
+		L.RegFunction("__tostring", Lua_ToString);
 		// Each RegVar pairs a getter with a setter, so scripts can both read and assign these
 		// fields with plain field syntax.
-		L.RegVar("_id", (LuaInterface.LuaCSFunction)get__id, (LuaInterface.LuaCSFunction)set__id);
-		L.RegVar("_iSkillCommandIndex", (LuaInterface.LuaCSFunction)get__iSkillCommandIndex, (LuaInterface.LuaCSFunction)set__iSkillCommandIndex);
-		L.RegVar("_iSkillCommandSeperateIndex", (LuaInterface.LuaCSFunction)get__iSkillCommandSeperateIndex, (LuaInterface.LuaCSFunction)set__iSkillCommandSeperateIndex);
-		L.RegVar("_iNextSkillID", (LuaInterface.LuaCSFunction)get__iNextSkillID, (LuaInterface.LuaCSFunction)set__iNextSkillID);
-		L.RegVar("_strSkillname", (LuaInterface.LuaCSFunction)get__strSkillname, (LuaInterface.LuaCSFunction)set__strSkillname);
-		L.RegVar("_strAnimationName", (LuaInterface.LuaCSFunction)get__strAnimationName, (LuaInterface.LuaCSFunction)set__strAnimationName);
-		L.RegVar("_actionSkillData", (LuaInterface.LuaCSFunction)get__actionSkillData, (LuaInterface.LuaCSFunction)set__actionSkillData);
+		L.RegVar("_id", get__id, set__id);
+		L.RegVar("_iSkillCommandIndex", get__iSkillCommandIndex, set__iSkillCommandIndex);
+		L.RegVar("_iSkillCommandSeperateIndex", get__iSkillCommandSeperateIndex, set__iSkillCommandSeperateIndex);
+		L.RegVar("_iNextSkillID", get__iNextSkillID, set__iNextSkillID);
+		L.RegVar("_strSkillname", get__strSkillname, set__strSkillname);
+		L.RegVar("_strAnimationName", get__strAnimationName, set__strAnimationName);
+		L.RegVar("_actionSkillData", get__actionSkillData, set__actionSkillData);
 		L.EndClass();
 	}
 
