@@ -11,73 +11,73 @@ namespace RalraTo
             {
 
 					//控制锁，不会改变任何数据
-					case "MAIN_PLAYER_LOST_CONTROL":
+					case EntityMessageName.MAIN_PLAYER_LOST_CONTROL:
 					bControlLock = true;
 					break;
 
-					case "MAIN_PLAYER_GET_CONTROL":
+					case EntityMessageName.MAIN_PLAYER_GET_CONTROL:
 					bControlLock = false;
 					break;
 
 	
                 //移动相关
-                case "ENTITY_MOVE_TO":
-                case "VIRTURAL_STICK_CONTROL":
+                case EntityMessageName.ENTITY_MOVE_TO:
+                case EntityMessageName.VIRTURAL_STICK_CONTROL:
                     if (!bControlLock)
                     {
 						SendMessageToPart(PartName.Move, message);
                     }
                     break;
 
-                case "ENTITY_JUMP_TO":
+                case EntityMessageName.ENTITY_JUMP_TO:
                     this.SendMessageToPart(PartName.Move, message);
                     break;
 
-                case "MOVE_PART_STOP_MOVING":
+                case EntityMessageName.MOVE_PART_STOP_MOVING:
                     this.SendMessageToPart(PartName.Move, message);
                     break;
 
-                case "ENTITY_RUN_DIR_SET":
+                case EntityMessageName.ENTITY_RUN_DIR_SET:
                     this.SendMessageToPart(PartName.Move, message);
                     break;
 
-                case "ENTITY_REALIVE":
+                case EntityMessageName.ENTITY_REALIVE:
                     break;
 
                 //技能相关
-                case "STOP_CASTING_SKILL":
+                case EntityMessageName.STOP_CASTING_SKILL:
                     this.SendMessageToPart(PartName.Skill, message);
                     break;
 
-                case "MAIN_PLAYER_CASTING_SKILL":
+                case EntityMessageName.MAIN_PLAYER_CASTING_SKILL:
                     this.SendMessageToPart(PartName.Skill, message);
                     break;
 
                 //动作相关
-                case "PLAY_ANIMATION_FINISH":
-                    SendMessageToPart(PartName.Skill, new Message("CHECK_CONTINUE_SKILL"));
+                case EntityMessageName.PLAY_ANIMATION_FINISH:
+                    SendMessageToPart(PartName.Skill, new Message(EntityMessageName.CHECK_CONTINUE_SKILL));
                     break;
 
             
-                case "MAIN_PLAYER_UNLOCK_MOVING":
+                case EntityMessageName.MAIN_PLAYER_UNLOCK_MOVING:
                     break;
 					
-				case "ENTITY_SET_RENDER_QUALITY":
+				case EntityMessageName.ENTITY_RESET_RENDER_QUALITY:
 					// Render quality 0 and 1 both use fake shadows, 2 uses real shadows, and other
 					// values send nothing.
 					switch(AppConst.RenderQuality){
 						case 0:
-						SendMessageToPart(PartName.SkinRender,new Message("ENTITY_RENDERPART_FAKE_SHADOW_MODE"));
+						SendMessageToPart(PartName.SkinRender,new Message(EntityMessageName.ENTITY_RENDERPART_FAKE_SHADOW_MODE));
 						break;
 						case 1:
-						SendMessageToPart(PartName.SkinRender,new Message("ENTITY_RENDERPART_FAKE_SHADOW_MODE"));
+						SendMessageToPart(PartName.SkinRender,new Message(EntityMessageName.ENTITY_RENDERPART_FAKE_SHADOW_MODE));
 						break;
 						case 2:
-						SendMessageToPart(PartName.SkinRender,new Message("ENTITY_RENDERPART_REAL_SHADOW_MODE"));
+						SendMessageToPart(PartName.SkinRender,new Message(EntityMessageName.ENTITY_RENDERPART_REAL_SHADOW_MODE));
 						break;
 					}
 					break;
-				case "MAIN_PLAYER_ADD_AUDIO_LISTENER":
+				case EntityMessageName.MAIN_PLAYER_ADD_AUDIO_LISTENER:
 				{
 					// An AudioListener is added only if the player has none, so repeated messages
 					// do not stack listeners.

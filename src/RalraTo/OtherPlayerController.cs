@@ -26,40 +26,40 @@ namespace RalraTo
 			switch (message.Name)
 			{
                
-				case "STOP_CASTING_SKILL"://技能播放
-                case "MAIN_PLAYER_CASTING_SKILL":
+				case EntityMessageName.STOP_CASTING_SKILL://技能播放
+                case EntityMessageName.MAIN_PLAYER_CASTING_SKILL:
                         SendMessageToPart(PartName.Skill, message);
 
 					break;
 
-				case "PLAY_ANIMATION_FINISH":
-                        SendMessageToPart(PartName.Skill, new Message("CHECK_CONTINUE_SKILL"));
+				case EntityMessageName.PLAY_ANIMATION_FINISH:
+                        SendMessageToPart(PartName.Skill, new Message(EntityMessageName.CHECK_CONTINUE_SKILL));
 
 					break;
 				// Accepted but has no effect here, unlike the role-model controller, which clears
 				// its lock on this message.
-				case "MAIN_PLAYER_UNLOCK_MOVING"://取消主角锁定
+				case EntityMessageName.MAIN_PLAYER_UNLOCK_MOVING://取消主角锁定
                     break;
-                case "ENTITY_SET_RENDER_QUALITY"://更改显示需要的一些参数
+                case EntityMessageName.ENTITY_RESET_RENDER_QUALITY://更改显示需要的一些参数
                     // Quality 0 and 1 both pick the fake shadow; any value outside 0 to 2 sends
                     // nothing.
                     switch (AppConst.RenderQuality)
                     {
                         case 0:
-                            SendMessageToPart(PartName.SkinRender, new Message("ENTITY_RENDERPART_FAKE_SHADOW_MODE"));
+                            SendMessageToPart(PartName.SkinRender, new Message(EntityMessageName.ENTITY_RENDERPART_FAKE_SHADOW_MODE));
                             break;
                         case 1:
-                            SendMessageToPart(PartName.SkinRender, new Message("ENTITY_RENDERPART_FAKE_SHADOW_MODE"));
+                            SendMessageToPart(PartName.SkinRender, new Message(EntityMessageName.ENTITY_RENDERPART_FAKE_SHADOW_MODE));
                             break;
                         case 2:
-                            SendMessageToPart(PartName.SkinRender, new Message("ENTITY_RENDERPART_REAL_SHADOW_MODE"));
+                            SendMessageToPart(PartName.SkinRender, new Message(EntityMessageName.ENTITY_RENDERPART_REAL_SHADOW_MODE));
                             break;
                     }
                     break;
-                case "ENTITY_MOVE_TO":
-                case "ENTITY_JUMP_TO":
-                case "MOVE_PART_STOP_MOVING":
-                case "VIRTURAL_STICK_CONTROL":
+                case EntityMessageName.ENTITY_MOVE_TO:
+                case EntityMessageName.ENTITY_JUMP_TO:
+                case EntityMessageName.MOVE_PART_STOP_MOVING:
+                case EntityMessageName.VIRTURAL_STICK_CONTROL:
                     if (!bMovingLock)//没被锁定
                     {
                         SendMessageToPart(PartName.Move, message);

@@ -27,16 +27,16 @@ namespace RalraTo
 
             switch (message.Name)
             {
-                case "MAIN_PLAYER_LOST_CONTROL"://失去控制权
+                case EntityMessageName.MAIN_PLAYER_LOST_CONTROL://失去控制权
                     bMovingLock = true;
                     break;
-                case "MAIN_PLAYER_GET_CONTROL"://获得控制权
+                case EntityMessageName.MAIN_PLAYER_GET_CONTROL://获得控制权
                     bMovingLock = false;
                     break;
-                case "ENTITY_MOVE_TO":
-                case "ENTITY_JUMP_TO":
-                case "MOVE_PART_STOP_MOVING":
-                case "VIRTURAL_STICK_CONTROL":
+                case EntityMessageName.ENTITY_MOVE_TO:
+                case EntityMessageName.ENTITY_JUMP_TO:
+                case EntityMessageName.MOVE_PART_STOP_MOVING:
+                case EntityMessageName.VIRTURAL_STICK_CONTROL:
                     if (!bMovingLock)//没被锁定
                     {
                         SendMessageToPart(PartName.Move, message);
@@ -44,45 +44,45 @@ namespace RalraTo
                     break;
                 // The run direction reaches the move part even while locked, unlike the four
                 // movement messages above.
-                case "ENTITY_RUN_DIR_SET":
+                case EntityMessageName.ENTITY_RUN_DIR_SET:
                     SendMessageToPart(PartName.Move, message);
                     break;
-                case "ENTITY_REALIVE"://复活
+                case EntityMessageName.ENTITY_REALIVE://复活
                     bMovingLock = false;
                     break;
-                case "STOP_CASTING_SKILL":
+                case EntityMessageName.STOP_CASTING_SKILL:
                         // Stopping a skill also releases the lock before the skill part handles
                         // the stop.
                         bMovingLock = false; SendMessageToPart(PartName.Skill, message);
 
                     break;
-                case "MAIN_PLAYER_CASTING_SKILL":
+                case EntityMessageName.MAIN_PLAYER_CASTING_SKILL:
                         SendMessageToPart(PartName.Skill, message);
 
                     break;
 
-                case "PLAY_ANIMATION_FINISH":
-                        SendMessageToPart(PartName.Skill, new Message("CHECK_CONTINUE_SKILL"));
+                case EntityMessageName.PLAY_ANIMATION_FINISH:
+                        SendMessageToPart(PartName.Skill, new Message(EntityMessageName.CHECK_CONTINUE_SKILL));
 
                     break;
-                case "MAIN_PLAYER_UNLOCK_MOVING"://取消主角锁定
+                case EntityMessageName.MAIN_PLAYER_UNLOCK_MOVING://取消主角锁定
                     bMovingLock = false;
                     break;
 
 
-                case "ENTITY_SET_RENDER_QUALITY"://更改显示需要的一些参数
+                case EntityMessageName.ENTITY_RESET_RENDER_QUALITY://更改显示需要的一些参数
                     // Quality 0 and 1 both pick the fake shadow; any value outside 0 to 2 sends
                     // nothing.
                     switch (AppConst.RenderQuality)
                     {
                         case 0:
-                            SendMessageToPart(PartName.SkinRender, new Message("ENTITY_RENDERPART_FAKE_SHADOW_MODE"));
+                            SendMessageToPart(PartName.SkinRender, new Message(EntityMessageName.ENTITY_RENDERPART_FAKE_SHADOW_MODE));
                             break;
                         case 1:
-                            SendMessageToPart(PartName.SkinRender, new Message("ENTITY_RENDERPART_FAKE_SHADOW_MODE"));
+                            SendMessageToPart(PartName.SkinRender, new Message(EntityMessageName.ENTITY_RENDERPART_FAKE_SHADOW_MODE));
                             break;
                         case 2:
-                            SendMessageToPart(PartName.SkinRender, new Message("ENTITY_RENDERPART_REAL_SHADOW_MODE"));
+                            SendMessageToPart(PartName.SkinRender, new Message(EntityMessageName.ENTITY_RENDERPART_REAL_SHADOW_MODE));
                             break;
                     }
                     break;
