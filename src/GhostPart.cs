@@ -86,7 +86,7 @@ public class GhostPart : Part
 	{
 		switch (message.Name) 
 		{
-			case "ENTITY_CREATE_GHOST"://生成重影
+			case EntityMessageName.ENTITY_CREATE_GHOST://生成重影
 					// m_strData is a local-space velocity "x,y,z", m_strData1 the time string and
 					// m_strData2 the colour "r,g,b,a".
 					SkillActionData data = (SkillActionData)message.Body;
@@ -95,7 +95,7 @@ public class GhostPart : Part
                     vel = m_MyEntity.gameObject.transform.TransformVector(vel);
                     CreateGhost(vel, data.m_strData1, ParseColor(data.m_strData2));
 					break;
-            case "ENTITY_UPDATE_GHOST_PART":
+            case EntityMessageName.ENTITY_UPDATE_GHOST_PART:
                     UpdateGhostRenderer();
                 break;
             default:

@@ -9,7 +9,7 @@ namespace RalraTo
         {
             // Skill events raised from animation are sent to the Skill part as ENTITY_SKILL_EVENT
             // with the event's argument string.
-            myEntity.SendMessageToPart(PartName.Skill, new Message("ENTITY_SKILL_EVENT", args));
+            myEntity.SendMessageToPart(PartName.Skill, new Message(EntityMessageName.ENTITY_SKILL_EVENT, args));
         }
     }
 }

@@ -38,7 +38,7 @@ namespace RalraTo
 		private float       _fFakeShadowSize = 1f;
         // 默认的渲染模式
         private ShaderType	_enumShaderType = ShaderType.AlphaTest;
-        static Message		animationEnableStatusMsg = new Message("ANIMATION_ENABLE_STATUS", true);
+        static Message		animationEnableStatusMsg = new Message(EntityMessageName.ANIMATION_ENABLE_STATUS, true);
         
 		/// <summary>
 		/// Material copies are made here, so later effects always work on per-entity instances.
@@ -362,7 +362,7 @@ namespace RalraTo
 		public override void OnMessage (Message message)
 		{
 			switch (message.Name) {
-			case "ENTITY_BEING_HIT":
+			case EntityMessageName.ENTITY_BEING_HIT:
 				{
 					// Hit and fade effects are never played on the main player.
 					if (!m_MyEntity.IsMainPlayer ()) {
@@ -374,7 +374,7 @@ namespace RalraTo
 					}
 					break;
 				}
-			case "ENTITY_RENDERPART_FADE_IN":
+			case EntityMessageName.ENTITY_RENDERPART_FADE_IN:
 				{
 					if (!m_MyEntity.IsMainPlayer ()) {
 						curRenderEffect.End ();
@@ -385,12 +385,12 @@ namespace RalraTo
 					}
 					break;
 				}
-			case "ENTITY_RENDERPART_UPDATE_VISIBLE_EFFECT":
+			case EntityMessageName.ENTITY_RENDERPART_UPDATE_VISIBLE_EFFECT:
 				{
 					updateVisibleEffect();
 					break;
 				}
-			case "ENTITY_RENDERPART_FADE_OUT":
+			case EntityMessageName.ENTITY_RENDERPART_FADE_OUT:
 				{
 					if (!m_MyEntity.IsMainPlayer ()) {
 						curRenderEffect.End ();
@@ -403,11 +403,11 @@ namespace RalraTo
 					}
 					break;
 				}
-			case "ENTITY_SET_CAN_BE_QTE":
+			case EntityMessageName.ENTITY_SET_CAN_BE_QTE:
 				{
 					break;
 				}
-			case "ENTITY_RENDERPART_FAKE_SHADOW_MODE":
+			case EntityMessageName.ENTITY_RENDERPART_FAKE_SHADOW_MODE:
 				{
 					if(m_MyEntity.IsMonster() || m_MyEntity.IsNPC() || m_MyEntity.IsOtherPlayer() || m_MyEntity.isGuildWarMaster())
 					{
@@ -435,7 +435,7 @@ namespace RalraTo
 					}
 					break;
 				}
-			case "ENTITY_RENDERPART_REAL_SHADOW_MODE":
+			case EntityMessageName.ENTITY_RENDERPART_REAL_SHADOW_MODE:
 				{
 					if(null == m_lstMesh && null == m_lstSkinMesh)
 					{
@@ -484,14 +484,14 @@ namespace RalraTo
 					}
 					break;
 				}
-			case "ENTITY_UPDATE_RENDERER_PART":
+			case EntityMessageName.ENTITY_UPDATE_RENDERER_PART:
 				{
 					UpdateRendererPart ();
 					UpdateWeaponRendererPart ();
 					ResetRenderersVisible();
 					break;
 				}
-			case "ENTITY_SET_MOUNT_EFFECT_SHADER":
+			case EntityMessageName.ENTITY_SET_MOUNT_EFFECT_SHADER:
 				{
 					GameObject go = (GameObject)message.Body;
 					if (go) {
@@ -501,14 +501,14 @@ namespace RalraTo
 					}
 					break;
 				}
-			case "ENTITY_UPDATE_FAKE_SHADOW" :
+			case EntityMessageName.ENTITY_UPDATE_FAKE_SHADOW :
 				{
 					// Body must be a boxed bool.
 					UpdateFakeShadow((bool)message.Body);
 					break;
 				}
 
-			case "ENTITY_SET_FAKE_SHADOW_SIZE" :
+			case EntityMessageName.ENTITY_SET_FAKE_SHADOW_SIZE :
 				{
 					// Body arrives as a boxed double, for example from a Lua number. Unboxing it
 					// straight to float would throw InvalidCastException, so it is unboxed to
@@ -522,7 +522,7 @@ namespace RalraTo
 				}
 			// These are accepted on purpose, so they don't fall through to the unhandled-message
 			// warning.
-			case "ENTITY_TEST_CHANGE_SHADER":
+			case EntityMessageName.ENTITY_TEST_CHANGE_SHADER:
 			{
 				break;
 			}

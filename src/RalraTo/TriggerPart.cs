@@ -21,7 +21,7 @@ namespace RalraTo
             {
                 switch (message.Name)
                 {
-                    case "ENTITY_TRIGGERPART_TRIGGER_ENTER":
+                    case EntityMessageName.ENTITY_TRIGGERPART_TRIGGER_ENTER:
                         {
                             if (_luaFucTriggerEnterCallBack != null)
                             {
