@@ -265,7 +265,7 @@ namespace RalraTo
 			switch(message.Name)
 			{
 				//所有的震动通过数据表控制
-				case "CG_CAMERA_SHAKE_BY_ID":
+				case EntityMessageName.CG_CAMERA_SHAKE_BY_ID:
 				
 				// Both integer and numeric string bodies are accepted; a string that does not
 				// parse is ignored.
@@ -285,7 +285,7 @@ namespace RalraTo
 				}
 					break;
 				//跟随，偏移相关.
-				case "CG_CAMERA_BIND":
+				case EntityMessageName.CG_CAMERA_BIND:
 				{
 					GameObject _go = message.Body as GameObject;
 					if(_go==null)
@@ -332,7 +332,7 @@ namespace RalraTo
 				}
 					break;
 				//回调生命周期与摄像相关直接绑定即可
-				case "ADD_SHAKE_CAMERA_LUA_CALLBACK":
+				case EntityMessageName.ADD_SHAKE_CAMERA_LUA_CALLBACK:
 				{
 					if(_luaShakeOverCallback != null)
 					{
@@ -342,7 +342,7 @@ namespace RalraTo
 					_luaShakeOverCallback = message.Body as LuaFunction;
 				}
 					break;
-				case "CG_CAMERA_VALUE_OFFSET":
+				case EntityMessageName.CG_CAMERA_VALUE_OFFSET:
 				{
 					//x,y,z,夹角，速度，速率型，（偏移类型,xyz为速度,震动时间，正比还是反比幅度)
 					string str = (string)(message.Body);
@@ -357,7 +357,7 @@ namespace RalraTo
 					StartShake(_temp,_time,ShakeType.ChangeValue,EasingCurves.EaseType.linear);
 				}
 					break;
-				case "CG_CAMERA_VALUE_TO"://相机座位偏移
+				case EntityMessageName.CG_CAMERA_VALUE_TO://相机座位偏移
 				{
 					//目标点，速度，
 					string str = (string)(message.Body);
@@ -382,7 +382,7 @@ namespace RalraTo
 					StartShake(_temp,_time,ShakeType.ValueTo,EasingCurves.EaseType.linear,params_type);
 				}
 					break;
-				case "CAMERA_SET_USE_DELAY":
+				case EntityMessageName.CAMERA_SET_USE_DELAY:
 					string tmpStr = (string)message.Body;
 					
 					string [] tmpArr = tmpStr.Split(new char[]{'|'});

@@ -54,43 +54,43 @@ namespace RalraTo
         /// </summary>
         void OnTriggerEnter(Collider other)
         {
-            OnMessage(new Message("ENTITY_TRIGGERPART_TRIGGER_ENTER", other.gameObject));
+            OnMessage(new Message(EntityMessageName.ENTITY_TRIGGERPART_TRIGGER_ENTER, other.gameObject));
         }
 
         public void OnMessage(Message message)
         {
             switch (message.Name)
             {
-                case "ENTITY_ADD_RENDER_PART":
+                case EntityMessageName.ENTITY_ADD_RENDER_PART:
                     // Body is the ShaderType (or its number from Lua); the old part gives its
                     // renderers back first, so the new one copies the original materials.
                     RemovePart(PartName.SkinRender);
                     AddPart(PartName.SkinRender, new SkinRenderPart(this, message.Body == null ? ShaderType.AlphaTest : (ShaderType)System.Convert.ToInt32(message.Body)));
                     break;
-                case "ENTITY_ADD_GHOST_PART":
+                case EntityMessageName.ENTITY_ADD_GHOST_PART:
                     AddPart(PartName.Ghost, new GhostPart(this));
                     break;
-                case "ENTITY_ADD_TRIGGER_PART":
+                case EntityMessageName.ENTITY_ADD_TRIGGER_PART:
                     AddPart(PartName.Trigger, new TriggerPart(gameObject, message.Body as LuaFunction, this));
                     break;
-                case "ENTITY_OTER_PLAYER_TEAM_STATE":
+                case EntityMessageName.ENTITY_OTER_PLAYER_TEAM_STATE:
                     m_bTeamPlayer = message.Body is bool && (bool)message.Body;
                     break;
-                case "ENTITY_CREATE_GHOST":
-                case "ENTITY_UPDATE_GHOST_PART":
+                case EntityMessageName.ENTITY_CREATE_GHOST:
+                case EntityMessageName.ENTITY_UPDATE_GHOST_PART:
                     SendMessageToPart(PartName.Ghost, message);
                     break;
-                case "ENTITY_TRIGGERPART_TRIGGER_ENTER":
+                case EntityMessageName.ENTITY_TRIGGERPART_TRIGGER_ENTER:
                     SendMessageToPart(PartName.Trigger, message);
                     break;
-                case "ENTITY_BEING_HIT":
-                case "ENTITY_RENDERPART_FADE_IN":
-                case "ENTITY_RENDERPART_FADE_OUT":
-                case "ENTITY_RENDERPART_UPDATE_VISIBLE_EFFECT":
-                case "ENTITY_UPDATE_RENDERER_PART":
-                case "ENTITY_SET_MOUNT_EFFECT_SHADER":
-                case "ENTITY_UPDATE_FAKE_SHADOW":
-                case "ENTITY_SET_FAKE_SHADOW_SIZE":
+                case EntityMessageName.ENTITY_BEING_HIT:
+                case EntityMessageName.ENTITY_RENDERPART_FADE_IN:
+                case EntityMessageName.ENTITY_RENDERPART_FADE_OUT:
+                case EntityMessageName.ENTITY_RENDERPART_UPDATE_VISIBLE_EFFECT:
+                case EntityMessageName.ENTITY_UPDATE_RENDERER_PART:
+                case EntityMessageName.ENTITY_SET_MOUNT_EFFECT_SHADER:
+                case EntityMessageName.ENTITY_UPDATE_FAKE_SHADOW:
+                case EntityMessageName.ENTITY_SET_FAKE_SHADOW_SIZE:
                     SendMessageToPart(PartName.SkinRender, message);
                     break;
                 default:

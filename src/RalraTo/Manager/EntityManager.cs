@@ -27,7 +27,7 @@ namespace RalraTo.Manager
         /// </summary>
         public void OnMessage(Message message)
         {
-            if (message.Name == "CAMERA_SHAKE_DATA_INIT")
+            if (message.Name == EntityMessageName.CAMERA_SHAKE_DATA_INIT)
             {
                 CameraShakeData.initShakeData(message.Body as LuaTable);
             }
