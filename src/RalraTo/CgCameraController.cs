@@ -324,7 +324,6 @@ namespace RalraTo
                             {
                                 _offset.y = float.Parse(args[3], CultureInfo.InvariantCulture);
                             }
-                            float _time = float.Parse(args[3], CultureInfo.InvariantCulture);
                             SetCameraConfig(_distance,_vertical,_horizonal, _offset);
                         }
 
