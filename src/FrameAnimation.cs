@@ -237,7 +237,7 @@ public class FrameAnimation
         }
         private void loadSprite(string abname, string[] assetnames)
         {
-            ResourceManager resMgr = AppFacade.Instance.GetManager<ResourceManager>("ResourceManager");
+            ResourceManager resMgr = AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource);
             abname = resMgr.GetAbName(abname);
             UGUIAtlas atlas =resMgr.GetAtlas(abname);
             if (atlas == null)

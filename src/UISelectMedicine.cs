@@ -25,12 +25,12 @@ public class UISelectMedicine : MonoBehaviour {
             UISelectMedicine attackItemButton = last.GetComponentInParent(typeof(UISelectMedicine)) as UISelectMedicine;
             if (!attackItemButton)
             {
-                AppFacade.Instance.GetManager<InterfaceManager>("InterfaceManager").OnMessage(messageCloseSelectMedicine);
+                AppFacade.Instance.GetManager<InterfaceManager>(ManagerName.Interface).OnMessage(messageCloseSelectMedicine);
             }
         }
         else if (isPointerPressed)
         {
-            AppFacade.Instance.GetManager<InterfaceManager>("InterfaceManager").OnMessage(messageCloseSelectMedicine);
+            AppFacade.Instance.GetManager<InterfaceManager>(ManagerName.Interface).OnMessage(messageCloseSelectMedicine);
         }
     }
 

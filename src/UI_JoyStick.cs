@@ -32,7 +32,7 @@ public class UI_JoyStick : MonoBehaviour{
         {
             if (m_entityManager == null)
             {
-                m_entityManager = AppFacade.Instance.GetManager<EntityManager>("EntityManager");
+                m_entityManager = AppFacade.Instance.GetManager<EntityManager>(ManagerName.Entity);
             }
 
             return m_entityManager;

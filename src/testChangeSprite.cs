@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using RalraTo;
 using RalraTo.Manager;
 
 public class testChangeSprite : MonoBehaviour {
@@ -17,7 +18,7 @@ public class testChangeSprite : MonoBehaviour {
 	/// </summary>
 	void changeSpriteByName(string name, string bundleName, Image source)
 	{
-		ResourceManager resMgr = AppFacade.Instance.GetManager<ResourceManager>("ResourceManager");
+		ResourceManager resMgr = AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource);
 
 		AssetBundle tempBundle = resMgr.LoadBundleAsset (bundleName);
 

@@ -124,7 +124,7 @@ namespace UIEx
             }
             if (m_strSmiliesAbPath != string.Empty)
             {
-                ResourceManager manager = AppFacade.Instance.GetManager<ResourceManager>("ResourceManager");
+                ResourceManager manager = AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource);
 
                 // Starts loading the emoticon bundle ahead of use; the prefabs come from the chat
                 // bundle, so emoticons and links are skipped until that callback has run.
@@ -232,13 +232,13 @@ namespace UIEx
             }
             else
             {
-                GameManager _manager = AppFacade.Instance.GetManager<GameManager>("GameManager");
+                GameManager _manager = AppFacade.Instance.GetManager<GameManager>(ManagerName.Game);
                 _manager.FramesActionByData(item, _info.abpath, _info.sprites);
             }
         }
         private void changeSprite(string abname, string assetname, GameObject objImage)
         {
-            ResourceManager manager = AppFacade.Instance.GetManager<ResourceManager>("ResourceManager");
+            ResourceManager manager = AppFacade.Instance.GetManager<ResourceManager>(ManagerName.Resource);
             abname = manager.GetAbName(abname);
             UGUIAtlas atlas = manager.GetAtlas(abname);
             // When the atlas is not yet loaded the sprite is applied later in the load callback,

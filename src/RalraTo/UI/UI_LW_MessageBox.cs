@@ -32,7 +32,7 @@ namespace RalraTo.UI
         {
             if (gameObject == null)
             {
-                RalraTo.Manager.AssetManager assetMgr = AppFacade.Instance.GetManager<RalraTo.Manager.AssetManager>("AssetManager");
+                RalraTo.Manager.AssetManager assetMgr = AppFacade.Instance.GetManager<RalraTo.Manager.AssetManager>(ManagerName.Asset);
                 // The load callback may run after this method returns, so callback only fires once
                 // the screen is parented and Awake has run.
                 assetMgr.LoadPrefab(uiBundle, uiAssetName, (obj, message) =>
