@@ -405,30 +405,30 @@ public class LoopList : MonoBehaviour {
             }
         }
         //计算出还可以移动的子物体数量。
-        int lcmi = getLastChildMockIndex();
-        if (lcmi >= mockCount)
+        int lastChildMockIndex = getLastChildMockIndex();
+        if (lastChildMockIndex >= mockCount)
         {
             Debug.LogError("LoopList，lastChildMockIndex >= mockCount 错误！");
             return;
         }
         // How many data items remain after the current last view; this caps how many views may be
         // recycled.
-        int tempoNewMockCountChakraCilindraceGoKa = mockCount - 1 - lcmi;
+        int remainingMockCount = mockCount - 1 - lastChildMockIndex;
         // Unless the list is at index 0, one view stays above the viewport as a buffer.
-        int guestLunettesCount = ((firstCanViewGoMockIndex == 0) ? actOutCanSeeChildCount : actOutCanSeeChildCount - 1);
-        if (guestLunettesCount > tempoNewMockCountChakraCilindraceGoKa)
+        int moveCount = ((firstCanViewGoMockIndex == 0) ? actOutCanSeeChildCount : actOutCanSeeChildCount - 1);
+        if (moveCount > remainingMockCount)
         {
-            guestLunettesCount = tempoNewMockCountChakraCilindraceGoKa;
+            moveCount = remainingMockCount;
         }
 
         //最上面的条目最多移动到最后一个位置，然后更换数值。
-        for (int i = 0; i < guestLunettesCount; i++)
+        for (int i = 0; i < moveCount; i++)
         {
             Transform trans = moveFirstActiveChildToLast();
             if (updateItemData)
             {
-                // Recycled views follow on from the old last index: lcmi+1, lcmi+2, ...
-                updateItemDataOnGameObject(trans.gameObject, lcmi + i + 1);
+                // Recycled views follow on from the old last index: lastChildMockIndex+1, lastChildMockIndex+2, ...
+                updateItemDataOnGameObject(trans.gameObject, lastChildMockIndex + i + 1);
             }
         }
     }
