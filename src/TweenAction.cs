@@ -28,11 +28,10 @@ public class TweenAction : MonoBehaviour
         }
 
         Hashtable table = new Hashtable();
-        LuaFunction luaFunction = null;
+        LuaFunction startFunction = null;
         // The returned value is the "_callback" completion function, and the ref argument receives
-        // "_callback_start". initData therefore gets the completion function first and the start
-        // function second, despite these local names.
-        LuaFunction startFunction = analysisArgs(args, ref table, ref luaFunction);
+        // "_callback_start".
+        LuaFunction luaFunction = analysisArgs(args, ref table, ref startFunction);
         // The TweenAction component lives on hangObj, not on the target, because iTween sends the
         // start and complete messages to the object named in onstarttarget and oncompletetarget.
         TweenAction action = hangObj.GetComponent<TweenAction>();
@@ -42,7 +41,7 @@ public class TweenAction : MonoBehaviour
         }
         // Callbacks are keyed by the target object, so a second tween on the same target through
         // the same hangObj replaces the earlier callbacks.
-        action.initData(targetTrans.gameObject, startFunction, luaFunction);
+        action.initData(targetTrans.gameObject, luaFunction, startFunction);
         // iTween calls these handlers by name through SendMessage, so each string must match a
         // private method below exactly.
         table.Add("oncomplete", "onColorToOver");
@@ -77,14 +76,14 @@ public class TweenAction : MonoBehaviour
         }
 
         Hashtable table = new Hashtable();
-        LuaFunction luaFunction = null;
-        LuaFunction startFunction = analysisArgs(args, ref table, ref luaFunction);
+        LuaFunction startFunction = null;
+        LuaFunction luaFunction = analysisArgs(args, ref table, ref startFunction);
         TweenAction action = hangObj.GetComponent<TweenAction>();
         if (action == null)
         {
             action = hangObj.AddComponent<TweenAction>();
         }
-        action.initData(targetTrans.gameObject, startFunction, luaFunction);
+        action.initData(targetTrans.gameObject, luaFunction, startFunction);
         table.Add("oncomplete", "onMoveToOver");
         table.Add("oncompletetarget", hangObj);
         table.Add("oncompleteparams", targetTrans.gameObject);
@@ -108,8 +107,8 @@ public class TweenAction : MonoBehaviour
 			}
 
         Hashtable table = new Hashtable();
-        LuaFunction luaFunction = null;
-        LuaFunction startFunction = analysisArgs(args, ref table, ref luaFunction);
+        LuaFunction startFunction = null;
+        LuaFunction luaFunction = analysisArgs(args, ref table, ref startFunction);
         // Here the component and the message target are the animated object itself, since there is
         // no separate hangObj.
         TweenAction action = targetObj.GetComponent<TweenAction>();
@@ -118,7 +117,7 @@ public class TweenAction : MonoBehaviour
             action = targetObj.AddComponent<TweenAction>();
         }
 
-        action.initData(targetObj, startFunction, luaFunction);
+        action.initData(targetObj, luaFunction, startFunction);
         table.Add("oncomplete", "onColorFromOver");
         table.Add("oncompletetarget", targetObj);
         table.Add("oncompleteparams", targetObj);
@@ -139,15 +138,15 @@ public class TweenAction : MonoBehaviour
         }
 
         Hashtable table = new Hashtable();
-        LuaFunction luaFunction = null;
-        LuaFunction startFunction = analysisArgs(args, ref table, ref luaFunction);
+        LuaFunction startFunction = null;
+        LuaFunction luaFunction = analysisArgs(args, ref table, ref startFunction);
         TweenAction action = hangObj.GetComponent<TweenAction>();
         if (action == null)
         {
             action = hangObj.AddComponent<TweenAction>();
         }
 
-        action.initData(targetTrans.gameObject, startFunction, luaFunction);
+        action.initData(targetTrans.gameObject, luaFunction, startFunction);
         // RotateAdd shares the RotateTo completion handler. Only the start handler differs.
         table.Add("oncomplete", "onRotateToOver");
         table.Add("oncompletetarget", hangObj);
@@ -169,14 +168,14 @@ public class TweenAction : MonoBehaviour
         }
 
         Hashtable table = new Hashtable();
-        LuaFunction luaFunction = null;
-        LuaFunction startFunction = analysisArgs(args, ref table, ref luaFunction);
+        LuaFunction startFunction = null;
+        LuaFunction luaFunction = analysisArgs(args, ref table, ref startFunction);
         TweenAction action = hangObj.GetComponent<TweenAction>();
         if (action == null)
         {
             action = hangObj.AddComponent<TweenAction>();
         }
-        action.initData(targetTrans.gameObject, startFunction, luaFunction);
+        action.initData(targetTrans.gameObject, luaFunction, startFunction);
         table.Add("oncomplete", "onRotateToOver");
         table.Add("oncompletetarget", hangObj);
         table.Add("oncompleteparams", targetTrans.gameObject);
@@ -197,14 +196,14 @@ public class TweenAction : MonoBehaviour
         }
 
         Hashtable table = new Hashtable();
-        LuaFunction luaFunction = null;
-        LuaFunction startFunction = analysisArgs(args, ref table, ref luaFunction);
+        LuaFunction startFunction = null;
+        LuaFunction luaFunction = analysisArgs(args, ref table, ref startFunction);
         TweenAction action = hangObj.GetComponent<TweenAction>();
         if (action == null)
         {
             action = hangObj.AddComponent<TweenAction>();
         }
-        action.initData(targetTrans.gameObject, startFunction, luaFunction);
+        action.initData(targetTrans.gameObject, luaFunction, startFunction);
         table.Add("oncomplete", "onScaleFromOver");
         table.Add("oncompletetarget", hangObj);
         table.Add("oncompleteparams", targetTrans.gameObject);
@@ -225,15 +224,15 @@ public class TweenAction : MonoBehaviour
         }
 
         Hashtable table = new Hashtable();
-        LuaFunction luaFunction = null;
-        LuaFunction startFunction = analysisArgs(args, ref table, ref luaFunction);
+        LuaFunction startFunction = null;
+        LuaFunction luaFunction = analysisArgs(args, ref table, ref startFunction);
         TweenAction action = hangObj.GetComponent<TweenAction>();
         if (action == null)
         {
             action = hangObj.AddComponent<TweenAction>();
         }
 
-        action.initData(targetTrans.gameObject, startFunction, luaFunction);
+        action.initData(targetTrans.gameObject, luaFunction, startFunction);
         // ScaleTo reuses the ScaleFrom handlers because their bodies are identical.
         table.Add("oncomplete", "onScaleFromOver");
         table.Add("oncompletetarget", hangObj);
