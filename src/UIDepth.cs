@@ -100,11 +100,11 @@ public class UIDepth : MonoBehaviour {
             // match, only when that order is above zero.
             if (baseOrder > 0) 
             {
-                Renderer[] abgs = GetComponentsInChildren<Renderer>(true);
-                foreach (Renderer abg in abgs) 
+                Renderer[] renderers = GetComponentsInChildren<Renderer>(true);
+                foreach (Renderer rend in renderers) 
                 {
-                    abg.sortingOrder = baseOrder + 1;
-                    order = abg.sortingOrder;
+                    rend.sortingOrder = baseOrder + 1;
+                    order = rend.sortingOrder;
                 }
             }
 
