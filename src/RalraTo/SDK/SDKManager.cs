@@ -257,7 +257,7 @@ namespace RalraTo.SDK
             dict.Add("uid", AppConst.UserId);
             dict.Add("serverId", AppConst.ServerId);
             dict.Add("zoneId", AppConst.ZoneId);
-            HttpManager httpMgr = AppFacade.Instance.GetManager<HttpManager>("HttpManager");
+            HttpManager httpMgr = AppFacade.Instance.GetManager<HttpManager>(ManagerName.Http);
             // Posts the good id with the current user, server and zone. The reply arrives in
             // RequestOrderCallBack.
             httpMgr.HttpPost(AppConst.OrderUrl, dict, RequestOrderCallBack);
@@ -276,7 +276,7 @@ namespace RalraTo.SDK
             RequestOrderResult orderResult = JsonReader.Deserialize<RequestOrderResult>(result);
             // The msg field of the reply is kept as the order id.
             curOrderId = orderResult.msg;
-            InterfaceManager interMgr = AppFacade.Instance.GetManager<InterfaceManager>("InterfaceManager");
+            InterfaceManager interMgr = AppFacade.Instance.GetManager<InterfaceManager>(ManagerName.Interface);
             // Lua receives the good id of the latest RequestOrder, because curGoodId is
             // overwritten by every request.
             interMgr.SendMessageToLua2("SDK_REQUEST_ORDER_RETURN", curGoodId);
