@@ -523,9 +523,9 @@ namespace RalraTo.SDK
             MonoSingleton<YunVaImSDK>.instance.RecordStopRequest(StopRecordResponse, null, null);
         }
 
-        public void FinishVoiceRecord(Action<ImRecordStopResp> data)
+        public void FinishVoiceRecord(Action<ImRecordStopResp> callback)
         {
-            MonoSingleton<YunVaImSDK>.instance.RecordStopRequest(data, null, null);
+            MonoSingleton<YunVaImSDK>.instance.RecordStopRequest(callback, null, null);
         }
 
         private void StopRecordResponse(ImRecordStopResp data)
@@ -538,9 +538,9 @@ namespace RalraTo.SDK
             }
         }
 
-        public void UploadVoiceRecord(string path, Action<ImUploadFileResp> data)
+        public void UploadVoiceRecord(string path, Action<ImUploadFileResp> callback)
         {
-            MonoSingleton<YunVaImSDK>.instance.UploadFileRequest(path, string.Empty, data);
+            MonoSingleton<YunVaImSDK>.instance.UploadFileRequest(path, string.Empty, callback);
         }
 
         /// <summary>
@@ -564,11 +564,11 @@ namespace RalraTo.SDK
             }, 0, string.Empty);
         }
 
-        public void TranslatingVoiceToText(string recordPath, string ext, Action<ImSpeechStopResp> data3)
+        public void TranslatingVoiceToText(string recordPath, string ext, Action<ImSpeechStopResp> callback)
         {
             Debug.Log("开始识别语音文字");
             if (string.IsNullOrEmpty(recordPath)) recordPath = string.Format("{0}/{1}.amr", Application.persistentDataPath, "test");
-            MonoSingleton<YunVaImSDK>.instance.SpeechStartRequest(recordPath, ext, data3, 0, string.Empty);
+            MonoSingleton<YunVaImSDK>.instance.SpeechStartRequest(recordPath, ext, callback, 0, string.Empty);
         }
 
         /// <summary>
@@ -590,9 +590,9 @@ namespace RalraTo.SDK
             });
         }
 
-        public void PlayVoiceRecord(string recordPath, Action<ImRecordFinishPlayResp> data)
+        public void PlayVoiceRecord(string recordPath, Action<ImRecordFinishPlayResp> callback)
         {
-            MonoSingleton<YunVaImSDK>.instance.RecordStartPlayRequest(string.Empty, recordPath, string.Empty, data);
+            MonoSingleton<YunVaImSDK>.instance.RecordStartPlayRequest(string.Empty, recordPath, string.Empty, callback);
         }
         #endregion
 
