@@ -53,27 +53,27 @@ namespace RalraTo
                 // Runs after the recognition request started at line 83. A result of 0 calls func
                 // with (0, url, seconds, text, ext); any other result calls it with (-1, url,
                 // seconds, empty text, ext).
-                Action<ImSpeechStopResp> stopRecoginzeResp = delegate (ImSpeechStopResp data3)
+                Action<ImSpeechStopResp> stopRecoginzeResp = delegate (ImSpeechStopResp data)
                 {
-                    if (data3.result == 0)
+                    if (data.result == 0)
                     {
-                        Debug.Log("识别成功，识别内容:" + data3.text + " url : " + data3.url + " ext:" + data3.ext);
-                        recordResult = data3.text;
-                        recordUrl = data3.url;
+                        Debug.Log("识别成功，识别内容:" + data.text + " url : " + data.url + " ext:" + data.ext);
+                        recordResult = data.text;
+                        recordUrl = data.url;
 
                         if (func != null)
                         {
                             Util.Log("上传成功:" + recordUrl);
-                            func.Call(new object[] { 0, recordUrl, recordTime, recordResult, data3.ext });
+                            func.Call(new object[] { 0, recordUrl, recordTime, recordResult, data.ext });
                         }
                     }
                     else
                     {
                         if (func != null)
                         {
-                            func.Call(new object[] { -1, data3.url, recordTime, string.Empty, data3.ext });
+                            func.Call(new object[] { -1, data.url, recordTime, string.Empty, data.ext });
                         }
-                        Debug.Log("识别失败，原因:" + data3.msg);
+                        Debug.Log("识别失败，原因:" + data.msg);
                     }
 
                 };
@@ -146,8 +146,8 @@ namespace RalraTo
                                                 url,
                                                 recordPath,
                                                 recordName,
-                                                delegate (ImDownLoadFileResp data4) {
-                                                    if (data4.result == 0)
+                                                delegate (ImDownLoadFileResp downloadResp) {
+                                                    if (downloadResp.result == 0)
                                                     {
                                                         if (func != null)
                                                             func.Call(new object[] { url, "1" });

@@ -551,15 +551,15 @@ namespace RalraTo.SDK
         {
             Debug.Log("开始识别语音文字");
             if (string.IsNullOrEmpty(recordPath)) recordPath = string.Format("{0}/{1}.amr", Application.persistentDataPath, "test");
-            MonoSingleton<YunVaImSDK>.instance.SpeechStartRequest(recordPath, string.Empty, (ImSpeechStopResp data3) =>
+            MonoSingleton<YunVaImSDK>.instance.SpeechStartRequest(recordPath, string.Empty, (ImSpeechStopResp data) =>
             {
-                if (data3.result == 0)
+                if (data.result == 0)
                 {
-                    Debug.Log("识别成功，识别内容:" + data3.text);
+                    Debug.Log("识别成功，识别内容:" + data.text);
                 }
                 else
                 {
-                    Debug.Log("识别失败，原因:" + data3.msg);
+                    Debug.Log("识别失败，原因:" + data.msg);
                 }
             }, 0, string.Empty);
         }
@@ -577,9 +577,9 @@ namespace RalraTo.SDK
         /// <param name="recordPath"></param>
         public void PlayVoiceRecord(string recordPath)
         {
-            MonoSingleton<YunVaImSDK>.instance.RecordStartPlayRequest(string.Empty, recordPath, string.Empty, (ImRecordFinishPlayResp data2) =>
+            MonoSingleton<YunVaImSDK>.instance.RecordStartPlayRequest(string.Empty, recordPath, string.Empty, (ImRecordFinishPlayResp data) =>
             {
-                if (data2.result == 0u)
+                if (data.result == 0u)
                 {
                     Debug.Log("播放成功");
                 }
