@@ -50,7 +50,7 @@ namespace RalraTo
                 var recordUrl = string.Empty;
                 var recordTime = 0f;
 
-                // Runs after the recognition request started at line 83. A result of 0 calls func
+                // Runs after the recognition request started by callBack below. A result of 0 calls func
                 // with (0, url, seconds, text, ext); any other result calls it with (-1, url,
                 // seconds, empty text, ext).
                 Action<ImSpeechStopResp> stopRecoginzeResp = delegate (ImSpeechStopResp data)
