@@ -32,8 +32,7 @@ namespace RalraTo.SDK
                 // scene loads, so later reads reuse the same instance.
                 if (_zalrivanListener == null)
                 {
-                    GameObject temP = new GameObject();
-                    _zalrivanListener = temP.AddComponent<ZalrivanListener>();
+                    _zalrivanListener = new GameObject().AddComponent<ZalrivanListener>();
                     DontDestroyOnLoad(_zalrivanListener);
                     
                 }
