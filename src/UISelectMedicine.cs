@@ -9,7 +9,7 @@ public class UISelectMedicine : MonoBehaviour {
 
     void Awake()
     {
-        messageCloseSelectMedicine = new Message("CLOSE_SELECT_MEDICINE");
+        messageCloseSelectMedicine = new Message(InterfaceMessageName.CLOSE_SELECT_MEDICINE);
     }
 
     /// <summary>

@@ -103,7 +103,7 @@ public class UI_JoyStick : MonoBehaviour{
         {
             isOnDrag = false;
             selfTransform.localPosition = origin;
-            LuaHelper.GetInterfaceManager().SendMessageToLua("VIRTURAL_STICK_CONTROL_STOP");
+            LuaHelper.GetInterfaceManager().SendMessageToLua(EntityMessageName.VIRTURAL_STICK_CONTROL_STOP);
         }
     }
 
@@ -117,7 +117,7 @@ public class UI_JoyStick : MonoBehaviour{
 
     private void stopAutoRunning()
     {
-        entityManager.MainPlayer.OnMessage(new Message("ENTITY_CANCEL_AUTO_MOVETO"));
+        entityManager.MainPlayer.OnMessage(new Message(EntityMessageName.ENTITY_CANCEL_AUTO_MOVETO));
     }
 
 
@@ -210,7 +210,7 @@ public class UI_JoyStick : MonoBehaviour{
                 // One Message is reused every tick, so its Body changes after it has been sent.
                 if (cachedMoveMessage == null)
                 {
-                    cachedMoveMessage = new Message("VIRTURAL_STICK_CONTROL", movePosNorm);
+                    cachedMoveMessage = new Message(EntityMessageName.VIRTURAL_STICK_CONTROL, movePosNorm);
                 }
                 cachedMoveMessage.Body = movePosNorm;
                 entityManager.OnMessage(cachedMoveMessage);
@@ -218,7 +218,7 @@ public class UI_JoyStick : MonoBehaviour{
                 // returns within activationDistance.
                 if (!lastDragState)
                 {
-                    LuaHelper.GetInterfaceManager().SendMessageToLua("VIRTURAL_STICK_CONTROL");
+                    LuaHelper.GetInterfaceManager().SendMessageToLua(EntityMessageName.VIRTURAL_STICK_CONTROL);
                     lastDragState = true;
                 }
             }
