@@ -54,7 +54,7 @@ public class SocketClient
     /// <summary>
     /// 加解密key
     /// </summary>
-    private byte[] m_desKeys = new byte[] {0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00};
+    private byte[] m_aesKeys = new byte[] {0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00};
 
 
     /// <summary>
@@ -365,7 +365,7 @@ public class SocketClient
     /// <param name="Keys"></param>
     public void SetAESKey(byte[] Keys)
     {
-        m_desKeys = Keys;
+        m_aesKeys = Keys;
         m_decryptTrans = null;
     }
 
@@ -425,7 +425,7 @@ public class SocketClient
     private void CreateEncryptTrans()
     {
         RijndaelManaged algorithm = new RijndaelManaged();
-        algorithm.Key = m_desKeys;
+        algorithm.Key = m_aesKeys;
         algorithm.Mode = CipherMode.ECB;
         algorithm.Padding = PaddingMode.PKCS7;
         algorithm.BlockSize = 128;
@@ -440,7 +440,7 @@ public class SocketClient
     private void CreateDecryptTrans()
     {
         RijndaelManaged algorithm = new RijndaelManaged();
-        algorithm.Key = m_desKeys;
+        algorithm.Key = m_aesKeys;
         algorithm.Mode = CipherMode.ECB;
         algorithm.Padding = PaddingMode.PKCS7;
         algorithm.BlockSize = 128;
