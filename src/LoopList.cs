@@ -275,7 +275,7 @@ public class LoopList : MonoBehaviour {
                 //挪动 container 中的子物体            
                 int childMvodeIndex = currentLastIndex + 1 - newMockCount;
                 for (int i = 0; i < childMvodeIndex; i++) {
-                    Transform trans = moveLastActiveChildToFirst();
+                    moveLastActiveChildToFirst();
                 }
                 mockCount = newMockCount;
             }
