@@ -175,7 +175,7 @@ public class ZalrivanSdk
         if (m_dicPriceDic.TryGetValue(productID, out strPrice))
             int.TryParse(strPrice,out price);
         Debug.LogError("充值 orderid is ="+orderid+";strtag = "+strtag+";price = "+price+";productID = "+productID);
-        IGAPuchaseCompleteLog(orderid, productID, strtag, price, strtag);
+        IGAPuchaseCompleteLog(orderid, productID, strtag, (int)price, strtag);
 
         string strpayload = info["payload"] as string;
         //设备id|玩家id(区服角色)|产品id|rmb金额|设备id|玩家id(区服角色)
